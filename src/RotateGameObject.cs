@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class RotateGameObject : MonoBehaviour
+{
+    public float rot_speed_x;
+    public float rot_speed_y;
+    public float rot_speed_z;
+    public bool local;
+
+    void Start()
+    {
+    }
+
+    void FixedUpdate()
+    {
+        if (local)
+        {
+            transform.RotateAroundLocal(transform.up, Time.fixedDeltaTime * rot_speed_x);
+            return;
+        }
+
+        transform.Rotate(Time.fixedDeltaTime * new Vector3(rot_speed_x, rot_speed_y, rot_speed_z), Space.World);
+    }
+}

@@ -1,0 +1,102 @@
+using UnityEngine;
+
+public class VehicleCarWheel : MonoBehaviour
+{
+	[SerializeField]
+	private WheelCollider[] wheelColliders = new WheelCollider[4];
+
+	[SerializeField]
+	private Transform[] wheelGraphics = new Transform[4];
+
+	[SerializeField]
+	private bool[] isFrontWheel = new bool[4];
+
+	public float myTurningWheel;
+
+	private float extraTurn = 1.3f;
+
+	private Vector3[] updatedPosition = new Vector3[4];
+
+	private Quaternion[] updatedRotation = new Quaternion[4];
+
+	private float rotationValue;
+
+	public float minRotation = 1f;
+
+	private void Awake()
+	{
+	}
+
+	private void Update()
+	{
+		Handle_RealPhysics_ForPosition();
+		Handle_RealPhysics_ForRotation();
+	}
+
+	private void Handle_RealPhysics_ForPosition()
+	{
+		for (int i = 0; i < wheelColliders.Length; i++)
+		{
+			RaycastHit hitInfo;
+			Vector3 vector = wheelColliders[i].transform.TransformPoint(wheelColliders[i].center);
+			if (Physics.Raycast(vector, -wheelColliders[i].transform.up, out hitInfo, wheelColliders[i].suspensionDistance + wheelColliders[i].radius))
+			{
+				updatedPosition[i] = hitInfo.point + wheelColliders[i].transform.up * wheelColliders[i].radius;
+			}
+			else
+			{
+				updatedPosition[i] = vector - wheelColliders[i].transform.up * wheelColliders[i].suspensionDistance;
+			}
+			wheelGraphics[i].position = updatedPosition[i];
+		}
+	}
+
+	private void Handle_RealPhysics_ForRotation()
+	{
+		for (int i = 0; i < wheelColliders.Length; i++)
+		{
+			float num = myTurningWheel * extraTurn;
+			if (num > 60f)
+			{
+				num = 60f;
+			}
+			if (num < -60f)
+			{
+				num = -60f;
+			}
+			if (isFrontWheel[i])
+			{
+				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue, num, 0f);
+			}
+			else
+			{
+				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue, 0f, 0f);
+			}
+			rotationValue += SmoothRotation(wheelColliders[i].rpm) * Time.smoothDeltaTime;
+			wheelGraphics[i].rotation = updatedRotation[i];
+		}
+	}
+
+	private float SmoothRotation(float value)
+	{
+		float num = 300f;
+		if (value < minRotation && value > 0f - minRotation)
+		{
+			value = 0f;
+		}
+		else if (value > minRotation && value < num)
+		{
+			value = num;
+		}
+		else if (value < 0f - minRotation && value > 0f - num)
+		{
+			value = 0f - num;
+		}
+		return value;
+	}
+
+	public void _WheelTurn(float value)
+	{
+		myTurningWheel = value;
+	}
+}
