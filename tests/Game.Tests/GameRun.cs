@@ -1,0 +1,61 @@
+// A run of the game as the start program makes it: a fresh engine and data folder, the scenes registered,
+// the input lines applied at their frames, and every printed line kept.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Host;
+using StandIn;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public sealed class GameRun : IDisposable
+    {
+        public readonly List<string> Lines = new List<string>();
+        public readonly string DataDir;
+
+        public GameRun(string dataDir = null, params string[] settings)
+        {
+            Engine.Reset();
+            Rewired.ReInput.Reset();
+            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Engine.DataPath = DataDir;
+            foreach (string s in settings)
+            {
+                string[] kv = s.Split(new[] { '=' }, 2);
+                Engine.SetSetting(kv[0], kv[1]);
+            }
+            Engine.Output = TextWriter.Null;
+            Engine.Printed += Lines.Add;
+            Scenes.RegisterAll();
+        }
+
+        /// <summary>Loads the scene (at the next frame) with these input lines ("FRAME VERB ARGS").</summary>
+        public GameRun Start(string scene, params string[] input)
+        {
+            Engine.BeforeFrame += InputScript.Parse(input).Apply;
+            Engine.Start(scene);
+            return this;
+        }
+
+        public GameRun Frames(int count)
+        {
+            Engine.Run(count);
+            return this;
+        }
+
+        /// <summary>Runs frames until the frame count reaches the given frame.</summary>
+        public GameRun Until(int frame)
+        {
+            while (UnityEngine.Time.frameCount < frame && !Engine.QuitRequested) Engine.Step();
+            return this;
+        }
+
+        public bool Saw(string part) { return Lines.Exists(l => l.Contains(part)); }
+        public int Count(string part) { return Lines.FindAll(l => l.Contains(part)).Count; }
+        public string Last(string part) { return Lines.FindLast(l => l.Contains(part)); }
+
+        public void Dispose() { Engine.Reset(); }
+    }
+}
