@@ -1,0 +1,33 @@
+// Stand-in for Unity's Material and Shader: a material is a named colour on a named shader, nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        [NonSerialized] internal Renderer owner;
+        Shader materialShader;
+
+        public Color color { get; set; } = Color.white;
+
+        public Material(Shader shader)
+        {
+            name = "";
+            materialShader = shader;
+        }
+        public Material(Material source)
+        {
+            name = source.name;
+            materialShader = source.materialShader;
+            color = source.color;
+        }
+    }
+
+    public sealed class Shader : Object
+    {
+        Shader() { }
+
+        /// <summary>There are no shader files: every name gives a shader object of that name.</summary>
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+}
