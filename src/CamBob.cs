@@ -33,14 +33,14 @@ public class CamBob : MonoBehaviour
             return;
         }
 
-        if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode)
+        if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode)
         {
             _ResetValue();
             return;
         }
 
 
-        if (!CameraManager.Instance._fpsMode || PlayerController.Instance._playerAction != playerAction.TPS)
+        if (!CameraManager.Instance._fpsMode || PlayerController.Instance._playerAction != _CharacterAction.onFoot)
         {
             _ResetValue();
             return;

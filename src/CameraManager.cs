@@ -201,7 +201,7 @@ public class CameraManager : MonoBehaviour {
 			return;
 		}
 		
-		if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
+		if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
 		{
 			return;
 		}
@@ -286,7 +286,7 @@ public class CameraManager : MonoBehaviour {
 			return;
 		}
 		
-		if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
+		if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
 		{
 			return;
 		}
@@ -371,7 +371,7 @@ public class CameraManager : MonoBehaviour {
 			return;
 		}
 		
-		if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
+		if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode  || _missionCutScene || PlayerHUD.Instance._missionRnd_pauseMsg) 
 		{
 			return;
 		}
@@ -468,7 +468,7 @@ public class CameraManager : MonoBehaviour {
 	
 	void Handle_OrbitCam(){
 		
-		if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode  || _missionCutScene) 
+		if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode  || _missionCutScene) 
 		{
 			return;
 		}
@@ -508,7 +508,7 @@ public class CameraManager : MonoBehaviour {
 			return;
 		}
 		
-		if (PlayerHUD.Instance._pausedMsgON || CheatManager.Instance._cheatMode  || _missionCutScene) 
+		if (PlayerHUD.Instance._pausedMsgON || CheatSystem.instance._cheatMode  || _missionCutScene) 
 		{
 			return;
 		}

@@ -73,6 +73,7 @@ public enum RopeConstraint
 public enum WbSerialServerResponse
 {
     OK=0,
+    NoError=0,
     TooManyRegistrations=1,
     InvalidSerial=2,
     InternalError=3
@@ -185,6 +186,7 @@ public enum _InjuredAnimationType
 public enum _ItemType
 {
     handsFree,
+    NONE = handsFree,
     knife,
     signalPistol,
     searchingTool,
@@ -262,6 +264,7 @@ public enum _MissionActions
     vehicleChopper_winchAtMax,
     vehicleChopper_winchAtMin,
     vehicleChopper_closeSideDoor,
+    goTo_simple = reachLocation_byFoot,
 }
 /// <summary>
 /// Members come in groups of three (skier, climber, wanderer), so value / 3 gives the injury group
@@ -323,6 +326,9 @@ public enum _SoundEvent
 public enum _TeamMateID
 {
     teamMate1_Maria = 0,
+    teamMate1_Vasu = teamMate1_Maria,
+    teamMate1_Peter = teamMate1_Maria,
+    mission3_Woman = teamMate1_Maria,
     teamMate2_Karl=1,
     teamMate3_Sepp=2,
     dog1=3,
@@ -378,6 +384,7 @@ public enum _VehicleAnimationType
 public enum _VehicleType
 {
     atv,
+    aTV = atv,
     atvCart,
     snowMobile,
     tracked,

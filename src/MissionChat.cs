@@ -36,7 +36,7 @@ public class MissionChat : MonoBehaviour
     public bool _makeFadeInWhenEnd = false;
     public bool _forcePlayerControlable = false;        //reajusta o player pra ser controlavel apos a cutscene, somente se a opcao anterior for verdadeira
 
-    public _CharacterAction _lastPlayerAction = _CharacterAction.noAction;         //salva o tipo de acao do jogador antes do chat começar (se ele ta andando, de carro, etc)
+    public _CharacterAction _lastPlayerAction = _CharacterAction.onFoot;         //salva o tipo de acao do jogador antes do chat começar (se ele ta andando, de carro, etc)
     public bool _forcePlayerIsDriving = false;      //se o comando abaixo tiver verdadeiro, faz com que o jogador seja setado pra dirigir novamente
 
     public bool _forcePlayerIsPassenger = false;     //se o comando tiver ligado, sera usado o que esta dentro dele pra deixa player como passageiro

@@ -1304,7 +1304,7 @@ public class PlayerController : MonoBehaviour
 
   void _Handle_Movement()
   {
-    if (!hasPhysics || playerHUD._pausedMsgON || CheatManager.Instance._cheatMode || playerHUD._missionRnd_pauseMsg)
+    if (!hasPhysics || playerHUD._pausedMsgON || CheatSystem.instance._cheatMode || playerHUD._missionRnd_pauseMsg)
       return;
 
     //IGNORAR MOVIMENTO CASO ESTEJA TROCANDO ROUPA RAPIDO NO MEIO DE UMA MISSAO, POIS FICA MAIS FACIL!
@@ -1396,7 +1396,7 @@ public class PlayerController : MonoBehaviour
     if(CameraManager.Instance._fixedTargetOn)
       return;
 
-    if (!hasPhysics || playerHUD._pausedMsgON || CheatManager.Instance._cheatMode || playerHUD._missionRnd_pauseMsg)
+    if (!hasPhysics || playerHUD._pausedMsgON || CheatSystem.instance._cheatMode || playerHUD._missionRnd_pauseMsg)
       return;
 
     if (playerAction != _CharacterAction.onFoot)
@@ -1463,7 +1463,7 @@ public class PlayerController : MonoBehaviour
 
   void _Handle_Audio_FootSteps()
   {
-    if (!hasPhysics || playerHUD._pausedMsgON || freezeTimer > 0f || CheatManager.Instance._cheatMode || playerHUD._missionRnd_pauseMsg)
+    if (!hasPhysics || playerHUD._pausedMsgON || freezeTimer > 0f || CheatSystem.instance._cheatMode || playerHUD._missionRnd_pauseMsg)
     {
       if (audioFootSteps.audioSource.isPlaying)
         audioFootSteps._PlayFootSounds(false);
@@ -1487,7 +1487,7 @@ public class PlayerController : MonoBehaviour
 
   void _Handle_Inventory()
   {
-    if (!hasPhysics || playerHUD._pausedMsgON || CheatManager.Instance._cheatMode || playerHUD._missionRnd_pauseMsg)
+    if (!hasPhysics || playerHUD._pausedMsgON || CheatSystem.instance._cheatMode || playerHUD._missionRnd_pauseMsg)
       return;
 
     if (playerAction != _CharacterAction.onFoot)
@@ -1567,7 +1567,7 @@ public class PlayerController : MonoBehaviour
 
   void _Handle_Interaction()
   {
-    if (!hasPhysics || playerHUD._pausedMsgON || CheatManager.Instance._cheatMode || playerHUD._missionRnd_pauseMsg)
+    if (!hasPhysics || playerHUD._pausedMsgON || CheatSystem.instance._cheatMode || playerHUD._missionRnd_pauseMsg)
       return;
 
     if (playerAction != _CharacterAction.onFoot)

@@ -21,4 +21,10 @@ public class RotateGameObject : MonoBehaviour
 
         transform.Rotate(Time.fixedDeltaTime * new Vector3(rot_speed_x, rot_speed_y, rot_speed_z), Space.World);
     }
+
+    // Siren beacons of the vehicles are switched on and off by message
+    public void _ToogleRotation(bool value)
+    {
+        enabled = value;
+    }
 }

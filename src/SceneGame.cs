@@ -873,7 +873,7 @@ public class SceneGame : MonoBehaviour {
 		PlayerController.Instance._FreezeCharacterForSeconds(4.0f);
 		
         _missionRandomCreate_accidentType = (_MissionRnd_InjuryType)UnityEngine.Random.Range(0,(int)_MissionRnd_InjuryType.heartAttack_wanderer+1);
-		_missionRandomCreate_climateSnow = (_ClimateCondition)UnityEngine.Random.Range(0,(int)_ClimateCondition.thunderAndRain+1);
+		_missionRandomCreate_climateSnow = (_ClimateCondition)UnityEngine.Random.Range(0,(int)_ClimateCondition.snow100+1);
 		_missionRandomCreate_dayTime = (_DayTime)UnityEngine.Random.Range(0,5);
 		_missionRandomCreate_fogCondition = (_FogCondition)UnityEngine.Random.Range(0,6);
 		_missionRandomCreate_windCondition = (_WindCondition)UnityEngine.Random.Range(0,6);

@@ -17,7 +17,7 @@ public class VehicleNpc : VehicleBase
 	[SerializeField] private bool canMove = false;
 	[SerializeField] private bool hasDriver = false;
 	public bool engineON = false;
-	public VehicleInteractionType myVehicleType = VehicleInteractionType.NONE;
+	public VehicleInteractionType myVehicleType = null;
 	#endregion
 	#region Wheels Control
 
