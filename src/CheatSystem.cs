@@ -30,6 +30,8 @@ public class CheatSystem : MonoBehaviour
 
     }
 
+    public bool _cheatMode { get { return GetMode() == Modes.Debug; } }
+
     public MissionMode GetMissionMode()
     {
         return MissionMode.Release;
