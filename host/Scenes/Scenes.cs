@@ -17,9 +17,5 @@ namespace Host
             Engine.RegisterScene("Intro", "Assets/Project/Scenes/1-Intro/Intro.unity", BuildIntro);
             Engine.RegisterScene("Game", "Assets/Project/Scenes/2-Game/Scene/Game.unity", BuildGame);
         }
-
-        static void BuildBoot() { }
-        static void BuildIntro() { }
-        static void BuildGame() { }
     }
 }
