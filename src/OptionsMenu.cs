@@ -181,6 +181,11 @@ public void ApplySettings()
 
     Manager.WriteSettingsToDisc();
 
+    // MainManager reapplies its own stored options at the next start.
+    MainManager.Instance._SetFullScreen(fullscreen ? 1 : 0);
+    MainManager.Instance._SetQualityLevel(QualityLevel);
+    MainManager.Instance._SetResolutionDirectly(resolution.width, resolution.height);
+
     DebugSettings();
 }
 

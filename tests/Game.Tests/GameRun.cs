@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Host;
 using StandIn;
 
@@ -18,6 +19,7 @@ namespace Game.Tests
         public GameRun(string dataDir = null, params string[] settings)
         {
             Engine.Reset();
+            FreshStatics();
             Rewired.ReInput.Reset();
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Engine.DataPath = DataDir;
@@ -50,6 +52,30 @@ namespace Game.Tests
         {
             while (UnityEngine.Time.frameCount < frame && !Engine.QuitRequested) Engine.Step();
             return this;
+        }
+
+        static Dictionary<FieldInfo, object> pristine;
+
+        /// <summary>The game's static fields start as in a new process: the values they had before any game code ran.</summary>
+        static void FreshStatics()
+        {
+            if (pristine == null)
+            {
+                pristine = new Dictionary<FieldInfo, object>();
+                foreach (Type t in typeof(SceneGame).Assembly.GetTypes())
+                    if (!t.IsGenericTypeDefinition)
+                        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            if (!f.IsLiteral && !f.IsInitOnly) pristine[f] = f.GetValue(null);
+            }
+            foreach (KeyValuePair<FieldInfo, object> p in pristine) p.Key.SetValue(null, Copy(p.Value));
+        }
+
+        static object Copy(object v)
+        {
+            if (v == null || v is string || v.GetType().IsValueType || v is Delegate || v is UnityEngine.Object) return v;
+            if (v is Array) return ((Array)v).Clone();
+            if (v is System.Collections.IList || v is System.Collections.IDictionary) return Activator.CreateInstance(v.GetType(), v);
+            return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
         }
 
         public bool Saw(string part) { return Lines.Exists(l => l.Contains(part)); }

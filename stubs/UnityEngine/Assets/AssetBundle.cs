@@ -9,7 +9,11 @@ namespace UnityEngine
     public sealed class AssetBundle : Object
     {
         static readonly Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
-        static AssetBundle() { Engine.Resetting += () => loaded.Clear(); }
+        static AssetBundle()
+        {
+            // A new run starts with no bundle loaded: references kept from the last run equal null.
+            Engine.Resetting += () => { foreach (AssetBundle b in loaded.Values) b.destroyed = true; loaded.Clear(); };
+        }
 
         string file;
         string[] scenePaths;
