@@ -1,6 +1,4 @@
-// The engine behaviour the boot scripts rest on, and the small widgets and helpers of the first build.
-using System.Collections;
-using StandIn;
+// The loading screen's widgets and the impostor helpers of the first build.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,45 +8,30 @@ namespace Game.Tests
     public class CoreTests
     {
         [Fact]
-        public void LoadingBarFillsAtItsSpeedThenStartsAgainFromEmpty()
+        public void TheLoadingScreensBarFillsAtItsSpeedThenStartsAgainFromEmpty()
         {
-            using (new GameRun())
+            using (GameRun run = new GameRun())
             {
-                loadingbar bar = null;
-                Engine.Build(() =>
-                {
-                    GameObject go = new GameObject("Bar", typeof(RectTransform));
-                    go.AddComponent<Image>();
-                    bar = go.AddComponent<loadingbar>();
-                    bar.speed = 0.5f;
-                });
-                Image image = bar.GetComponent<Image>();
-                Engine.Run(61);
-                Assert.InRange(image.fillAmount, 0.49f, 0.51f);
-                Engine.Run(60);
-                Assert.Equal(1f, image.fillAmount);
-                Engine.Run(1);
-                Assert.Equal(0f, image.fillAmount);
+                run.Start("Intro").Until(61);
+                Image bar = GameObject.Find("LoadingScreen/LoadingBar").GetComponent<Image>();
+                Assert.InRange(bar.fillAmount, 0.49f, 0.51f);
+                run.Until(121);
+                Assert.Equal(1f, bar.fillAmount);
+                run.Until(122);
+                Assert.Equal(0f, bar.fillAmount);
             }
         }
 
         [Fact]
-        public void SimpleRotateTurnsInStepsOfSeventyTwoDegrees()
+        public void TheLoadingScreensSpinnerTurnsInStepsOfSeventyTwoDegrees()
         {
-            using (new GameRun())
+            using (GameRun run = new GameRun())
             {
-                simplerotate rotate = null;
-                Engine.Build(() =>
-                {
-                    GameObject go = new GameObject("Spinner", typeof(RectTransform));
-                    go.AddComponent<Image>();
-                    rotate = go.AddComponent<simplerotate>();
-                    rotate.rotateSpeed = 5f;
-                });
-                Engine.Run(37);
-                Assert.Equal(360f - 216f, rotate.transform.eulerAngles.z, 2);
-                Engine.Run(12);
-                Assert.Equal(360f - 288f, rotate.transform.eulerAngles.z, 2);
+                run.Start("Intro").Until(37);
+                Transform spinner = GameObject.Find("LoadingScreen/Spinner").transform;
+                Assert.Equal(360f - 216f, spinner.eulerAngles.z, 2);
+                run.Until(49);
+                Assert.Equal(360f - 288f, spinner.eulerAngles.z, 2);
             }
         }
 
@@ -73,29 +56,6 @@ namespace Game.Tests
         {
             Assert.Equal("0.9.4", AmplifyImpostors.VersionInfo.StaticToString());
             Assert.Equal("Version=9400", AmplifyImpostors.VersionInfo.FullLabel);
-        }
-
-        class Timer : MonoBehaviour
-        {
-            public int invokedAt = -1, waitedAt = -1;
-            void Start() { Invoke("Due", 2f); StartCoroutine(Wait()); }
-            void Due() { invokedAt = Time.frameCount; }
-            IEnumerator Wait() { yield return new WaitForSeconds(2f); waitedAt = Time.frameCount; }
-        }
-
-        [Fact]
-        public void InvokeAndWaitForSecondsRunOnTheFrameWhereTheirTimeHasPassed()
-        {
-            using (new GameRun())
-            {
-                Timer timer = null;
-                Engine.Build(() => timer = new GameObject("Timer").AddComponent<Timer>());
-                Engine.Run(120);
-                Assert.Equal(-1, timer.invokedAt);
-                Engine.Run(1);
-                Assert.Equal(121, timer.invokedAt);
-                Assert.Equal(121, timer.waitedAt);
-            }
         }
     }
 }

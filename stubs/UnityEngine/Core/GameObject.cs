@@ -159,12 +159,13 @@ namespace UnityEngine
         List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly)
         {
             List<Component> result = new List<Component>();
-            CollectInto(this, type, children, includeInactive, firstOnly, result);
+            CollectInto(this, type, children, includeInactive, firstOnly, result, firstOnly);
             return result;
         }
-        static void CollectInto(GameObject go, Type type, bool children, bool includeInactive, bool firstOnly, List<Component> result)
+        // GetComponentInChildren (firstOnly) always searches the object it is called on, active or not.
+        static void CollectInto(GameObject go, Type type, bool children, bool includeInactive, bool firstOnly, List<Component> result, bool self = false)
         {
-            if (includeInactive || go.activeInHierarchy || !children)
+            if (includeInactive || go.activeInHierarchy || !children || self)
                 foreach (Component c in go.components)
                     if (!c.destroyed && type.IsInstanceOfType(c)) { result.Add(c); if (firstOnly) return; }
             if (!children) return;

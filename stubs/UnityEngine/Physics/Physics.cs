@@ -101,7 +101,7 @@ namespace StandIn
             else if (!list.Contains(item)) list.Add(item);
         }
 
-        /// <summary>Nearest hit along the ray, skipping colliders the ray starts inside (as Unity does). With a body given:
+        /// <summary>Nearest hit along the ray, skipping colliders the ray starts inside or points away from (as Unity does). With a body given:
         /// solid colliders only (no triggers, no character controllers), the body's own colliders left out.</summary>
         internal static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, Rigidbody ignore, out RaycastHit hit)
         {
@@ -115,7 +115,7 @@ namespace StandIn
                 if (ignore != null && (c.isTrigger || c is CharacterController || c.attachedRigidbody == ignore)) continue;
                 Bounds b = c.bounds;
                 float d;
-                if (Inside(b, origin) || !b.IntersectRay(ray, out d) || d > best) continue;
+                if (Inside(b, origin) || !b.IntersectRay(ray, out d) || d < 0f || d > best) continue;
                 best = d;
                 hit.point = ray.GetPoint(d);
                 hit.distance = d;
