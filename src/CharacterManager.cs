@@ -115,6 +115,14 @@ public class CharacterManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The name saved for the profile of this place in the list; empty when the place is free.
+    /// </summary>
+    public string _GetProfileName(int profileId)
+    {
+        return (string)Manager.Load(_ProfileKey(profileId, "Name"), "");
+    }
+
     string _ProfileKey(int profileId, string field)
     {
         return "Profile" + profileId + "_" + field;

@@ -234,14 +234,20 @@ public class InputManager : MonoBehaviour {
 	}
 	
 	public void _ShowMousePointer(){
+		Cursor.visible = true;
 	}
 	public void _ShowMouseAndUnLock(){
+		Cursor.visible = true;
+		_UnLockMouse();
 	}
 	public void _HideMouse(){
+		Cursor.visible = false;
 	}
 	public void _ToogleMousePointer(){
+		Cursor.visible = !Cursor.visible;
 	}
 	public void _LockMouse(){
+		Screen.lockCursor = true;
 	}
 	/// <summary>
 	/// Screen.lockCursor is Unity's older cursor lock flag; setting it to false releases the
@@ -251,6 +257,7 @@ public class InputManager : MonoBehaviour {
 		Screen.lockCursor = false;
 	}
 	public void _ChangeMouseMode(){
+		Screen.lockCursor = !Screen.lockCursor;
 	}
 	
 	/// <summary>

@@ -1094,21 +1094,42 @@ public class SceneGame : MonoBehaviour {
 	
 	// MAIN MENU BUTTONS CALLS
 	private void _Call_MenuIn(int nr){
+		if(animationControllerMainMenu.isPlaying()) {
+			return;
+		}
+		for(int i = 0; i < menusScreens.Length; i++){
+			menusScreens[i].transform.position = (i == nr) ? menuPosIn.position : menuPosOut.position;
+		}
 	}
 	
 	private void _Call_Profile(){
+		SoundManager.Instance._PlaySFX(2);
+		_Call_MenuIn(0);
 	}
 	
 	private void _Call_LoadGame(){
+		SoundManager.Instance._PlaySFX(2);
+		_Call_MenuIn(1);
 	}
 	
 	private void _Call_Options(){
+		SoundManager.Instance._PlaySFX(2);
+		_Options_ReadResolution();
+		_Options_ReadGraphics();
+		_Options_ReadFullScreen();
+		_Options_ReadMusic();
+		_Options_ReadCameraFX();
+		_Call_MenuIn(2);
 	}
 	
 	private void _Call_Credits(){
+		SoundManager.Instance._PlaySFX(2);
+		_Call_MenuIn(4);
 	}
 	
 	private void _Call_Help(){
+		SoundManager.Instance._PlaySFX(2);
+		_Call_MenuIn(3);
 	}
 	
 	// MENU OPTIONS FUNCTIONS
@@ -1218,10 +1239,25 @@ public class SceneGame : MonoBehaviour {
 	
 	// MENU PROFILE FUNCTIONS
 	private void _Profile_DeactivateAllButtons(){
+		for(int i = 0; i < profileEmptyUser_obj.Length; i++){
+			profileEmptyUser_obj[i].SetActive(false);
+			profileCreatedUser_obj[i].SetActive(false);
+			profileCreatedUser_btnDelete[i].SetActive(false);
+			profileNewUser_obj[i].SetActive(false);
+			profileNewUser_saveButton[i].SetActive(false);
+		}
+		profileDeleteWindow.SetActive(false);
 	}
 	
 	private void _Profile_CheckButtons(){
 		_Profile_DeactivateAllButtons();
+		for(int i = 0; i < profileEmptyUser_obj.Length; i++){
+			string profileName = CharacterManager.Instance._GetProfileName(i);
+			profileCreatedUser_textField[i].text = profileName;
+			profileEmptyUser_obj[i].SetActive(profileName == "");
+			profileCreatedUser_obj[i].SetActive(profileName != "");
+			profileCreatedUser_btnDelete[i].SetActive(profileName != "");
+		}
     }
 	
 	private void _Profile_StartNewProfile(int profileID){
@@ -1270,38 +1306,83 @@ public class SceneGame : MonoBehaviour {
 	
 	// MENU HELP FUNCTIONS
 	private void _HelpMenu_UpdateLanguage(){
+		for(int i = 0; i < _helpMenu_languages.Length; i++){
+			_helpMenu_languages[i].SetActive(i == MainManager.Instance._GetLanguageAsInt);
+		}
 	}
 	
 	private void _HelpMenu_UpdatePages(){
+		_HelpMenu_UpdateLanguage();
+		for(int i = 0; i < _helpPages_en.Length; i++){
+			_helpPages_en[i].SetActive(i == _helpPageNumber);
+		}
+		for(int i = 0; i < _helpPages_de.Length; i++){
+			_helpPages_de[i].SetActive(i == _helpPageNumber);
+		}
 	}
 	
 	private void _HelpMenu_NextPage(){
+		SoundManager.Instance._PlaySFX(2);
+		_helpPageNumber = Mathf.Min(_helpPageNumber + 1, _helpPages_en.Length - 1);
+		_HelpMenu_UpdatePages();
 	}
 	
 	private void _HelpMenu_PreviousPage(){
+		SoundManager.Instance._PlaySFX(2);
+		_helpPageNumber = Mathf.Max(_helpPageNumber - 1, 0);
+		_HelpMenu_UpdatePages();
 	}
 	
 	// LOAD GAME
 	void _LoadGame_CheckButtons() {
+		for(int i = 0; i < _loadGameButtons.Length; i++){
+			string profileName = CharacterManager.Instance._GetProfileName(i);
+			_loadGameUsers_textField[i].text = profileName;
+			_loadGameButtons[i].SetActive(profileName != "");
+		}
     }
 	
 	void _LoadGame_UpdatePages() {
+		for(int i = 0; i < _loadGamePages.Length; i++){
+			_loadGamePages[i].SetActive(i == _loadGamePageNumber);
+		}
 	}
 	
 	void _LoadGame_NextPage() {
+		SoundManager.Instance._PlaySFX(2);
+		_loadGamePageNumber = Mathf.Min(_loadGamePageNumber + 1, _loadGamePages.Length - 1);
+		_LoadGame_UpdatePages();
     }
 	
 	void _LoadGame_PreviousPage() {
+		SoundManager.Instance._PlaySFX(2);
+		_loadGamePageNumber = Mathf.Max(_loadGamePageNumber - 1, 0);
+		_LoadGame_UpdatePages();
 	}
 	
 	// CREDIT MENU FUNCTIONS
 	private void _CreditMenu_UpdatePages(){
+		for(int i = 0; i < _creditMenuLanguages.Length; i++){
+			_creditMenuLanguages[i].SetActive(i == MainManager.Instance._GetLanguageAsInt);
+		}
+		for(int i = 0; i < _creditPages_en.Length; i++){
+			_creditPages_en[i].SetActive(i == _creditPageNumber);
+		}
+		for(int i = 0; i < _creditPages_de.Length; i++){
+			_creditPages_de[i].SetActive(i == _creditPageNumber);
+		}
 	}
 	
 	private void _CreditMenu_NextPage(){
+		SoundManager.Instance._PlaySFX(2);
+		_creditPageNumber = Mathf.Min(_creditPageNumber + 1, _creditPages_en.Length - 1);
+		_CreditMenu_UpdatePages();
 	}
 	
 	private void _CreditMenu_PreviousPage(){
+		SoundManager.Instance._PlaySFX(2);
+		_creditPageNumber = Mathf.Max(_creditPageNumber - 1, 0);
+		_CreditMenu_UpdatePages();
 	}
 	
 	// CLIMATE MANAGEMENT

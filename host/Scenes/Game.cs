@@ -41,7 +41,8 @@ namespace Host
 
     /// <summary>
     /// The town (west of the vehicle yard) with the player, the game camera, the HUD, SceneGame with its 3D menu far
-    /// above the town (buttons on layer 9 in front of the menu camera), mission 1 and the random missions.
+    /// above the town (main buttons and the screens of profiles, load, options, help and credits, buttons on layer 9 in
+    /// front of the menu camera; load buttons two to a page), mission 1 and the random missions.
     /// </summary>
     static class GameWorldParts
     {
@@ -245,9 +246,10 @@ namespace Host
             return Kit.Obj(name, parent, new Vector3(0f, -0.3f, -0.1f)).AddComponent<TextMesh>();
         }
 
+        /// <summary>Three blank pages, the first one shown.</summary>
         static GameObject[] Pages(string name, Transform parent)
         {
-            return new[] { Kit.Obj(name + "1", parent), Inactive(Kit.Obj(name + "2", parent)) };
+            return new[] { Kit.Obj(name + "1", parent), Inactive(Kit.Obj(name + "2", parent)), Inactive(Kit.Obj(name + "3", parent)) };
         }
 
         static SceneGame Menu(GameObject gameCamera)
@@ -277,10 +279,10 @@ namespace Host
                 saves[i] = Inactive(Button3D("ButtonSave_" + n, profiles, 3, i + 1));
             }
             Kit.Set(game, "profileCreatedUser_textField", created);
-            Kit.Set(game, "profileCreatedUser_obj", System.Array.ConvertAll(created, l => l.gameObject));
+            Kit.Set(game, "profileCreatedUser_obj", System.Array.ConvertAll(created, l => l.transform.parent.gameObject));
             Kit.Set(game, "profileCreatedUser_btnDelete", deletes);
             Kit.Set(game, "profileEmptyUser_textField", empty);
-            Kit.Set(game, "profileEmptyUser_obj", System.Array.ConvertAll(empty, l => l.gameObject));
+            Kit.Set(game, "profileEmptyUser_obj", System.Array.ConvertAll(empty, l => l.transform.parent.gameObject));
             Kit.Set(game, "profileNewUser_textField", typed);
             Kit.Set(game, "profileNewUser_obj", System.Array.ConvertAll(typed, l => l.gameObject));
             Kit.Set(game, "profileNewUser_saveButton", saves);
@@ -311,11 +313,15 @@ namespace Host
             Kit.Set(game, "_creditMenuLanguages", new[] { creditsEn, creditsDe });
             Kit.Set(game, "_creditPages_en", Pages("Page", creditsEn.transform));
             Kit.Set(game, "_creditPages_de", Pages("Page", creditsDe.transform));
-            Kit.Set(game, "_loadGamePages", Pages("Page", load));
-            GameObject[] loads = new GameObject[5];
-            for (int i = 0; i < loads.Length; i++) loads[i] = Button3D("LoadGame_" + (i + 1), load, i, 8, "loadTag");
+            GameObject[] loadPages = Pages("Page", load), loads = new GameObject[5];
+            Kit.Set(game, "_loadGamePages", loadPages);
+            for (int i = 0; i < loads.Length; i++) loads[i] = Button3D("LoadGame_" + (i + 1), loadPages[i / 2].transform, i, 8, "loadTag");
             Kit.Set(game, "_loadGameButtons", loads);
             Kit.Set(game, "_loadGameUsers_textField", System.Array.ConvertAll(loads, b => Label("ProfileName", b.transform)));
+            // The shown screen sits at the menu's place, the others aside, out of the menu camera's view
+            Kit.Set(game, "menusScreens", new[] { profiles.gameObject, load.gameObject, options.gameObject, help.gameObject, credits.gameObject });
+            Kit.Set(game, "menuPosIn", menu);
+            Kit.Set(game, "menuPosOut", Kit.Obj("MenuPosOut", null, MenuOrigin + new Vector3(40f, 0f, 0f)).transform);
             return game;
         }
 

@@ -1,6 +1,7 @@
 // Scene "Game", its people (blank art): the player's items, the team mates and dogs, the injured hiker and the team
 // mates' stretcher, the hut door, the dialog box, the cut-scene camera and fake player, the waypoints, the cliffs, the
-// controller help of the pause menu, mission 2, and the view: what the screen shows of them, printed as text.
+// controller help of the pause menu, mission 2, and the view (ViewReport, also used by GameVehicles): what the screen
+// shows of them, printed as text.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -146,7 +147,9 @@ namespace Host
 
             static string CameraMode(CameraManager cameras)
             {
-                if ((bool)Kit.Get(cameras, "_missionCutScene")) return "mission cut-scene";
+                if ((bool)Kit.Get(cameras, "_missionCutScene"))
+                    return "mission cut-scene" + (Vector3.Angle(cameras._cameraTransform.forward, PlayerCutSceneControl.Instance.transform.position
+                        - cameras._cameraTransform.position) < 20f ? ", looking at the fake player" : "");
                 if (cameras._fixedTargetOn) return "locked on " + cameras._fixedTarget_playerTarget.name;
                 string driving = (bool)Kit.Get(cameras, "drivingMode") ? "driving, " : "";
                 if ((bool)Kit.Get(cameras, "_orbitCamActivated")) return driving + "orbit";
@@ -422,8 +425,8 @@ namespace Host
                 return hiker;
             }
 
-            /// <summary>The team mates' stretcher with Karl and Sepp as bearers (tagged "NPCStretcher"), made at its place by
-            /// a step: the prefab's root stays at the origin.</summary>
+            /// <summary>The team mates' stretcher (tagged "NPCStretcher") with its two bearers, made at its place by a step:
+            /// the prefab's root stays at the origin.</summary>
             static GameObject Stretcher()
             {
                 GameObject group = Kit.Prefab("TeamMateStretcher");

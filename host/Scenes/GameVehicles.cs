@@ -306,8 +306,7 @@ namespace Host
             Kit.Set(chopper, "injuredInStretcher", injured);
 
             // winch at the side door: cable group, figures at the door and on the hook
-            Transform door = At("SideDoor", t, 1.5f, 1.2f, 0f).transform;
-            chopper._winchSideDoor = door;
+            chopper._winchSideDoor = At("SideDoor", t, 1.5f, 1.2f, 0f).transform;
             chopper._winchSideDoorClosedPos = At("SideDoorClosed", t, 1.5f, 1.2f, 0f).transform;
             chopper._winchSideDoorOpenPos = At("SideDoorOpen", t, 1.5f, 1.2f, -1.5f).transform;
             chopper._winchObjGroup = At("Winch", t, 1.8f, 2.5f, 0f).transform;
@@ -484,7 +483,7 @@ namespace Host
         /// <summary>A place in the yard (x, z and heading relative to it), under the mission prefab.</summary>
         static Transform Spot(Transform parent, string name, float x, float y, float z, float heading = 0f)
         {
-            Transform spot = At(name, parent, Yard.x + x, y, z).transform;
+            Transform spot = Kit.Obj(name, parent, Yard + new Vector3(x, y, z)).transform;
             spot.rotation = Quaternion.Euler(0f, heading, 0f);
             return spot;
         }

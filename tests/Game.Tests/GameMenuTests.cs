@@ -1,7 +1,7 @@
-// The Game scene's 3D menu: profiles typed, saved, loaded and deleted; the options page and Quit; pause during play.
+// The Game scene's 3D menu: profiles typed, saved, listed, loaded and deleted; the options page and Quit; the help,
+// credits and load pages; pause during play.
 using System.IO;
 using Host;
-using SaveManagerPro;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -11,7 +11,7 @@ namespace Game.Tests
     public class GameMenuTests
     {
         [Fact]
-        public void ATypedProfileIsSavedThenLoadedByTheNextRunAndDeletedOnlyWithYes()
+        public void ATypedProfileIsSavedThenListedAndLoadedByTheNextRunAndDeletedOnlyWithYes()
         {
             string data;
             using (GameRun run = new GameRun())
@@ -26,8 +26,11 @@ namespace Game.Tests
             using (GameRun run = new GameRun(data))
             {
                 run.Start("Game", "200 click @ButtonDelete_1", "230 click @ButtonDelete_No", "260 click @ButtonDelete_2",
-                    "290 click @ButtonDelete_Yes", "320 click @LoadGame_1").Until(700);
-                Assert.Equal(new[] { "Peter", "" }, new[] { Manager.Load("Profile0_Name", null), Manager.Load("Profile1_Name", null) });
+                    "290 click @ButtonDelete_Yes", "320 click @Button_LoadGame", "330 click @LoadGame_1").Until(310);
+                // The list shows the profiles of the first run; the deleted one's slot offers New again
+                Assert.True(run.Saw("ButtonStart_1/ProfileName = Peter") && run.Saw("ButtonStart_2/ProfileName = Anna"));
+                Assert.True(GameObject.Find("ButtonStart_1") != null && GameObject.Find("ButtonStart_2") == null && GameObject.Find("ButtonNew_2") != null);
+                run.Until(700);
                 Assert.Equal("Peter", ((UserData)Kit.Get(CharacterManager.Instance, "characterPlayer"))._profileName);
                 Assert.True(run.Saw("StartOrFinish = Mission 1"));
             }
@@ -38,7 +41,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", "200 click @1-Button_Next", "240 click @1-Button_Previous", "280 click @Button-3",
+                run.Start("Game", "190 click @Button_Options", "200 click @1-Button_Next", "240 click @1-Button_Previous", "280 click @Button-3",
                     "350 click @Button-4", "420 click @Btn_APPLY", "500 click @Button_Quit").Until(1000);
                 Assert.True(run.Saw("TextResolution = 1600x900") && run.Saw("TextResolution = 1366x768"));
                 Assert.True(run.Saw("textFullScreen = Off") && run.Saw("textVolume = Off"));
@@ -49,11 +52,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HelpCreditsAndLoadPagesPageForwardAndBackInTheMenuLanguage()
+        {
+            using (GameRun run = new GameRun(null, "STEAM_UI_LANGUAGE=german"))
+            {
+                run.Start("Game", "200 click @Button_Help", "210 click @HelpButton_Next", "220 click @HelpButton_Next",
+                    "230 click @HelpButton_Next", "240 click @HelpButton_Previous", "250 click @Button_Credits", "260 click @CreditsButton_Next",
+                    "300 click @CreditsButton_Previous", "310 click @Button_LoadGame", "320 click @LoadButton_Next", "330 click @LoadButton_Previous").Until(290);
+                SceneGame game = GameScene.sceneGame;
+                int Shown(string pages) { return System.Array.FindIndex((GameObject[])Kit.Get(game, pages), p => p.activeInHierarchy); }
+                // Help stops at its last page; the German pages are the ones shown
+                Assert.Equal(new[] { 1, 1, -1 }, new[] { Shown("_helpPages_de"), Shown("_creditPages_de"), Shown("_creditPages_en") });
+                run.Until(325);
+                Assert.Equal(new[] { 0, 1 }, new[] { Shown("_creditPages_de"), Shown("_loadGamePages") });
+                run.Until(340);
+                Assert.Equal(0, Shown("_loadGamePages"));
+            }
+        }
+
+        [Fact]
         public void PauseDuringPlayStopsTimeUntilPressedAgain()
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", "200 click @ButtonStart_1", "900 press Pause", "920 axis Left Stick Y = 1", "1000 press Pause").Until(990);
+                run.Start("Game", "190 click @ButtonNew_1", "195 type Ann\\n", "200 click @ButtonStart_1", "900 press Pause", "920 axis Left Stick Y = 1", "1000 press Pause").Until(990);
                 GameObject pauseMenu = (GameObject)Kit.Get(GameScene.sceneGame, "pauseMenu");
                 Vector3 stood = GameScene.player.transform.position;
                 Assert.Equal(0f, Time.timeScale);

@@ -12,7 +12,7 @@ namespace Game.Tests
 {
     public class MissionTests
     {
-        const string StartProfile = "200 click @ButtonStart_1";
+        const string NewProfile = "190 click @ButtonNew_1", NameTyped = "195 type Ann\\n", StartProfile = "200 click @ButtonStart_1";
 
         /// <summary>Mission 1's prefab once the scene is built: a test may change its steps before the mission starts.</summary>
         static List<MissionStep> Mission1Steps(GameRun run)
@@ -28,7 +28,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", StartProfile, "900 axis Left Stick Y = 1", "1250 axis Left Stick Y = 0", "1350 hold Button0",
+                run.Start("Game", NewProfile, NameTyped, StartProfile, "900 axis Left Stick Y = 1", "1250 axis Left Stick Y = 0", "1350 hold Button0",
                     "1380 release Button0", "1450 mouseaxis Mouse ScrollWheel = 1", "1460 mouseaxis Mouse ScrollWheel = 1",
                     "1470 mouseaxis Mouse ScrollWheel = 1", "1500 press Button0", "1850 axis Left Stick Y = 1", "2250 axis Left Stick Y = 0");
                 run.Until(1500);
@@ -50,7 +50,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", StartProfile);
+                run.Start("Game", NewProfile, NameTyped, StartProfile);
                 Mission1Steps(run)[0]._actionNeeded = _MissionActions.FINISH_FAILURE;
                 run.Until(1700);
                 Assert.Equal(2, run.Count("StartOrFinish = Mission 1"));
@@ -64,7 +64,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", StartProfile);
+                run.Start("Game", NewProfile, NameTyped, StartProfile);
                 Mission1Steps(run)[0]._actionNeeded = _MissionActions.FINISH_SUCCESS;
                 run.Until(900);
                 GameObject[] emblems = (GameObject[])Kit.Get(FinalWindow.instance, "emblems");
@@ -107,7 +107,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", StartProfile);
+                run.Start("Game", NewProfile, NameTyped, StartProfile);
                 Mission1Steps(run)[0]._lockPlayerLook.Add(new MissionStepLockPlayerLook { _targetLook = _TeamMateID.injuredNpc });
                 run.Until(900);
                 _MissionActions[] actions = { _MissionActions.useItem0, _MissionActions.dogSearchNpc, _MissionActions.useItem12, _MissionActions.waitForDogSearch };
@@ -128,7 +128,7 @@ namespace Game.Tests
             {
                 Manager.Save("ClearedLevel", 20);
                 Manager.WriteToDisc();
-                run.Start("Game", StartProfile, "700 axis Left Stick Y = 1", "900 axis Left Stick Y = 0", "950 button Button_RndATV",
+                run.Start("Game", NewProfile, NameTyped, StartProfile, "700 axis Left Stick Y = 1", "900 axis Left Stick Y = 0", "950 button Button_RndATV",
                     "1300 axis Left Stick Y = 1", "2050 axis Left Stick Y = 0").Until(2100);
                 MissionBehavior mission = MissionBehavior.Instance;
                 Assert.True(mission._isRANDOM && run.Saw("MissionText = " + mission._textsList[1]));
