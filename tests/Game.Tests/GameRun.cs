@@ -20,7 +20,6 @@ namespace Game.Tests
         {
             Engine.Reset();
             FreshStatics();
-            Rewired.ReInput.Reset();
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Engine.DataPath = DataDir;
             foreach (string s in settings)
@@ -28,6 +27,7 @@ namespace Game.Tests
                 string[] kv = s.Split(new[] { '=' }, 2);
                 Engine.SetSetting(kv[0], kv[1]);
             }
+            Rewired.ReInput.Reset();
             Engine.Output = TextWriter.Null;
             Engine.Printed += Lines.Add;
             Scenes.RegisterAll();

@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -19,7 +18,6 @@ namespace Game.Tests
         static GameRun Mission2(string[] settings, params string[] input)
         {
             GameRun run = new GameRun(null, settings);
-            Rewired.ReInput.Reset(); // the pad as the settings name it
             run.Start("Game", input).Until(200);
             GameScene.sceneGame.Button_LoadMission(2);
             return run;
