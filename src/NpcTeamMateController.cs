@@ -496,7 +496,7 @@ public class NpcTeamMateController : MonoBehaviour {
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
 
-        VehicleInteractionType vehT = VehicleCart.Instance._interactionType;
+        VehicleInteractionType vehT = VehicleCartSnow.Instance._interactionType;
         exitPosition = vehT._exitPosition;
 
         _OnAction( _MissionActions.teamMate_boardInBackSeat );

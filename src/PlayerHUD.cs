@@ -480,7 +480,7 @@ public class PlayerHUD : MonoBehaviour
 	public void _RemoveHintSymbol_Item3(  )
 	{
 		missionHintTextures.RemoveAt(0);
-		_SetMissionTexture( _lastMissionHintTextures );
+		_SetTexturesOn3dHUD();
 	}
 	public void _Item_ShowBinoculars(  )
 	{	
