@@ -826,9 +826,7 @@ public class SceneGame : MonoBehaviour {
 		}
 		
 		if(_missionToStartNext == 2){
-			for(int i=0; i<_vehicleNpcs.Length; i++){
-				_vehicleNpcs[i].gameObject.SetActive(false);
-			}
+			foreach (GameObject obj in GameObject.FindGameObjectsWithTag("NPCVehicle")){obj.SetActive(false);}
 		}
 		
 		if(!CharacterManager.Instance._Mission_IsAllCompleted){

@@ -981,7 +981,7 @@ public class VehicleChopper : VehicleBase
             {
                 windTimeOn += Time.deltaTime;
 
-                if (windTimeOn > 0 && windTimeOn < 3)
+                if (windTimeOn > 0 && windTimeOn < 4)
                 {
                     windsChopper[0].SetActive(true);
                     windsChopper[1].SetActive(false);

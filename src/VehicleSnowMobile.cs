@@ -570,20 +570,18 @@ public class VehicleSnowMobile : VehicleBase {
         if ((PlayerController.Instance._canMove && InputManager.Instance._break) && !_aiActivated) {
             // break engaged
             for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
-                // Each pass sets brakeTorque on frontWheels; backWheels are not touched by this
-                // method.
                 frontWheels[Whl].brakeTorque = breakForce;
             }
-            for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
-                frontWheels[Whl].brakeTorque = breakForce;
+            for (int Whl = 0; Whl < backWheels.Length; Whl++) {
+                backWheels[Whl].brakeTorque = breakForce;
             }
         } else {
             // break relieved
             for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
                 frontWheels[Whl].brakeTorque = defaultForce;
             }
-            for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
-                frontWheels[Whl].brakeTorque = defaultForce;
+            for (int Whl = 0; Whl < backWheels.Length; Whl++) {
+                backWheels[Whl].brakeTorque = defaultForce;
             }
         }
 
