@@ -46,7 +46,7 @@ namespace UnityEngine
                 string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(kv.Key).Append('\t').Append(v.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\t", "\\t")).Append('\n');
             }
-            File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(FilePath, sb.ToString(), new UTF8Encoding(false));
         }
 
         static void Set(string key, object value) { Values[key] = value; dirty = true; }
