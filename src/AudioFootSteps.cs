@@ -15,9 +15,9 @@ public class AudioFootSteps : MonoBehaviour
     {
         if (value)
         {
-            audioSource.loop = true;
             if (!audioSource.isPlaying)
             {
+                audioSource.loop = true;
                 audioSource.Play();
             }
         }

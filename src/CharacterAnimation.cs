@@ -12,12 +12,7 @@ public class CharacterAnimation : MonoBehaviour
 {
     Animator animator;
 
-    void Awake()
-    {
-        animator = GetComponent<Animator>();
-    }
-
-    // A model that has never been active has not run Awake yet
+    // Fetched on first use: a model that has never been active has run no Awake
     Animator _animator
     {
         get

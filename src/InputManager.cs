@@ -234,7 +234,6 @@ public class InputManager : MonoBehaviour {
 	}
 	
 	public void _ShowMousePointer(){
-		Cursor.visible = true;
 	}
 	public void _ShowMouseAndUnLock(){
 		Cursor.visible = true;
@@ -244,7 +243,6 @@ public class InputManager : MonoBehaviour {
 		Cursor.visible = false;
 	}
 	public void _ToogleMousePointer(){
-		Cursor.visible = !Cursor.visible;
 	}
 	public void _LockMouse(){
 		Screen.lockCursor = true;

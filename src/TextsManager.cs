@@ -16,10 +16,8 @@ public class TextsManager : MonoBehaviour
     string debugTitle = "TextsManager: ";
 
     // Multi-Language
-    XmlLoader loader;
     [SerializeField]
     private TextAsset[] file_languages;
-    TextAsset languageChoosen;
     List<string> textsList;
 
     private void Awake()
@@ -36,9 +34,7 @@ public class TextsManager : MonoBehaviour
     public void _Load_MainTexts(int language)
     {
         DebugManager.Log(debugTitle + "carregando textos do idioma " + language);
-        languageChoosen = file_languages[language];
-        loader = new XmlLoader();
-        loader.Load_Local(languageChoosen, "data/texts/textType", Load_MainTexts_Xml);
+        new XmlLoader().Load_Local(file_languages[language], "data/texts/textType", Load_MainTexts_Xml);
     }
     void Load_MainTexts_Xml(XmlNodeList list)
     {
