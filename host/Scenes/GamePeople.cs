@@ -62,9 +62,7 @@ namespace Host
                 CharacterController controller = root.AddComponent<CharacterController>();
                 controller.height = height;
                 controller.radius = 0.3f;
-                AudioSource source = root.AddComponent<AudioSource>();
-                source.playOnAwake = false;
-                source.clip = new AudioClip("footsteps", 0.6f);
+                AudioSource source = Source(root, new AudioClip("footsteps", 0.6f));
                 AudioFootSteps steps = root.AddComponent<AudioFootSteps>();
                 steps.audioSource = source;
                 return steps;
@@ -129,7 +127,7 @@ namespace Host
                 List<ItemVisual> items = (List<ItemVisual>)Kit.Get(player, "itemsObjs");
                 Image icon = (Image)Kit.Get(GameScene.hud, "_itemPicture");
                 CameraManager cameras = camera.GetComponentInParent<CameraManager>();
-                view.Watch("player", () => Where(player.transform) + (body.isGrounded ? " on the ground" : " in the air")
+                view.Watch("player", () => Place(player.transform) + (body.isGrounded ? " on the ground" : " in the air")
                     + ", heading " + Mathf.RoundToInt(player.transform.eulerAngles.y / 10f) * 10);
                 view.Watch("footsteps", () => steps.isPlaying ? (steps.pitch > 1f ? "running" : "walking") : "quiet");
                 view.Watch("gear", () => CharacterManager.Instance._isCharacterGearEquipped ? "on" : "off");
@@ -137,11 +135,11 @@ namespace Host
                 view.Watch("HUD item icon", () => icon.sprite.texture.name);
                 view.Watch("item in use", () => (player._usingBinoculars ? "binoculars " : "") + (player._usingSignalPistol ? "signal pistol " : "")
                     + (player._usingRadio ? "radio " : "") + (player._usingSearchTool ? "search tool" : ""));
-                view.Watch("camera", () => CameraMode(cameras) + " at " + Where(cameras.transform));
+                view.Watch("camera", () => CameraMode(cameras) + " at " + Place(cameras.transform));
                 view.Watch("camera view", () => Mathf.RoundToInt(camera.fieldOfView) + " degrees" + (camera.GetComponent<CameraShake>() != null ? ", shaking" : ""));
                 view.Watch("minimap", () => ((GameObject)Kit.Get(MiniMap.Instance, "mapObj")).activeSelf ? "shown" : "hidden");
                 view.Watch("lamp", () => ((GameObject)Kit.Get(cameras, "_playerFlashLight")).activeSelf ? "on" : "off");
-                view.Watch("flare", () => Where(GameObject.Find("SignalFlare(Clone)").transform));
+                view.Watch("flare", () => Place(GameObject.Find("SignalFlare(Clone)").transform));
                 view.Watch("sound effect", () => ((AudioSource)Kit.Get(SoundManager.Instance, "sfxSource")).isPlaying ? "playing" : "quiet");
             }
 
@@ -193,7 +191,7 @@ namespace Host
                 PlayerCutSceneControl fake = root.AddComponent<PlayerCutSceneControl>();
                 Kit.Set(fake, "myAnimations", models);
                 Kit.Set(fake, "audioFootSteps", steps);
-                view.Watch("fake player", () => Where(PlayerCutSceneControl.Instance.transform) + (PlayerCutSceneControl.Instance.GetComponentInChildren<Renderer>().enabled ? " shown" : " hidden"));
+                view.Watch("fake player", () => Place(PlayerCutSceneControl.Instance.transform) + (PlayerCutSceneControl.Instance.GetComponentInChildren<Renderer>().enabled ? " shown" : " hidden"));
             }
 
             /// <summary>waypoint_1..14 of the people: 1-8 a line north beside the hut (4 off to the side), 9-11 the fake
@@ -221,13 +219,6 @@ namespace Host
             }
 
             // ------------------------------------------------------------ controller help
-
-            static Button UIButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
-            {
-                Button button = Kit.UIObj(name, parent).AddComponent<Button>();
-                button.onClick.AddListener(onClick);
-                return button;
-            }
 
             /// <summary>The pause menu's controls button and the help window it opens: pages of the controller's
             /// pictures (ControllerUI), its button glyphs (SpriteAssetChanger), a back button, focus kept for pads.</summary>
@@ -288,18 +279,6 @@ namespace Host
             }
 
             // ------------------------------------------------------------ mission 2
-
-            static string Where(Transform t) { return Where(t.position); }
-
-            static string Where(Vector3 p)
-            {
-                return "(" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ", " + Mathf.RoundToInt(p.z) + ")";
-            }
-
-            static MissionStep Step(string description, _MissionActions action, int text)
-            {
-                return new MissionStep { designerDescription = description, _actionNeeded = action, _textInstructionsNumber = text };
-            }
 
             static MissionStepTeamMateWaypoints Walk(_TeamMateID who, string path, float delay = 0f)
             {
@@ -390,7 +369,7 @@ namespace Host
                     view.Watch(names[i], () =>
                     {
                         NpcTeamMateController mate = MissionBehavior.Instance.teamMatesInMission[k].GetComponent<NpcTeamMateController>();
-                        return Where(mate.transform) + (mate.transform.parent != null ? " on " + mate.transform.parent.name : "")
+                        return Place(mate.transform) + (mate.transform.parent != null ? " on " + mate.transform.parent.name : "")
                             + ((bool)Kit.Get(mate, "canFollowWaypoints") ? ", walking to " + mate.waypointsList[(int)Kit.Get(mate, "wpCurrent")].name : "");
                     });
                 }
@@ -405,10 +384,10 @@ namespace Host
                     GameObject hiker = MissionBehavior.Instance.injuredNpcsInMission[0];
                     if (hiker == null) return "gone";
                     if (!hiker.activeInHierarchy) return "hidden";
-                    return Where(hiker.transform) + (hiker.transform.parent != null ? " held at " + hiker.transform.parent.name : "")
+                    return Place(hiker.transform) + (hiker.transform.parent != null ? " held at " + hiker.transform.parent.name : "")
                         + (hiker.transform.Find("Bandages").gameObject.activeSelf ? ", bandaged" : "");
                 });
-                view.Watch("stretcher", () => Where(NpcStretcher.Instance.transform) + (NpcStretcher.Instance.transform.Find("HikerOnStretcher").gameObject.activeSelf ? ", the hiker on it" : ", empty"));
+                view.Watch("stretcher", () => Place(NpcStretcher.Instance.transform) + (NpcStretcher.Instance.transform.Find("HikerOnStretcher").gameObject.activeSelf ? ", the hiker on it" : ", empty"));
                 return root;
             }
 

@@ -82,10 +82,7 @@ namespace Host
 
         static AudioSource Sound(Transform parent, string name)
         {
-            AudioSource source = At(name, parent, 0f, 1f, 0f).AddComponent<AudioSource>();
-            source.playOnAwake = false;
-            source.clip = new AudioClip(name, 2f);
-            return source;
+            return Source(At(name, parent, 0f, 1f, 0f), new AudioClip(name, 2f));
         }
 
         static ParticleSystem Particles(Transform parent, string name, float y)
@@ -137,6 +134,16 @@ namespace Host
             Transform[] meshes = new Transform[wheels.Length];
             for (int i = 0; i < wheels.Length; i++) meshes[i] = At("Mesh", wheels[i].transform, 0f, 0f, 0f).transform;
             return meshes;
+        }
+
+        /// <summary>The vehicle's wheel script: it turns the graphics with their wheel colliders.</summary>
+        static void WheelScript<T>(MonoBehaviour vehicle, WheelCollider[] colliders, Transform[] graphics, bool[] isFront) where T : MonoBehaviour
+        {
+            T script = vehicle.gameObject.AddComponent<T>();
+            Kit.Set(script, "wheelColliders", colliders);
+            Kit.Set(script, "wheelGraphics", graphics);
+            Kit.Set(script, "isFrontWheel", isFront);
+            Kit.Set(vehicle, "vehicleWheelScript", script);
         }
 
         static T EngineSound<T>(GameObject root) where T : MonoBehaviour
@@ -205,11 +212,7 @@ namespace Host
             GameObject root = Body("VehicleATV", "VehiclePlayer", 300f, new Vector3(0f, 0.75f, 0f), new Vector3(1.2f, 0.5f, 2f));
             VehicleATV atv = root.AddComponent<VehicleATV>();
             WheelCollider[] wheels = GroundVehicleParts(atv, _VehicleType.atv, 0.55f, 0.45f, 0.7f, 0.35f, 0.2f, 1f);
-            VehicleCarWheel wheelMeshes = root.AddComponent<VehicleCarWheel>();
-            Kit.Set(wheelMeshes, "wheelColliders", wheels);
-            Kit.Set(wheelMeshes, "wheelGraphics", Meshes(wheels));
-            Kit.Set(wheelMeshes, "isFrontWheel", new[] { true, true, false, false });
-            Kit.Set(atv, "vehicleWheelScript", wheelMeshes);
+            WheelScript<VehicleCarWheel>(atv, wheels, Meshes(wheels), new[] { true, true, false, false });
             Kit.Set(atv, "_steeringWheel", At("Handlebar", root.transform, 0f, 1.2f, 0.5f).transform);
             return root;
         }
@@ -219,11 +222,8 @@ namespace Host
             GameObject root = Body("VehicleSnowMobile", "VehiclePlayer", 250f, new Vector3(0f, 0.7f, 0f), new Vector3(1f, 0.5f, 2.6f));
             VehicleSnowMobile snowMobile = root.AddComponent<VehicleSnowMobile>();
             WheelCollider[] wheels = GroundVehicleParts(snowMobile, _VehicleType.snowMobile, 0.4f, 0.4f, 0.9f, 0.3f, 0.2f, 0.9f);
-            VehicleSnowWheel skiAndTrack = root.AddComponent<VehicleSnowWheel>();
-            Kit.Set(skiAndTrack, "wheelColliders", new[] { wheels[0], wheels[2] });
-            Kit.Set(skiAndTrack, "wheelGraphics", new[] { At("Ski", root.transform, 0f, 0.1f, 1f).transform, At("Track", root.transform, 0f, 0.2f, -0.9f).transform });
-            Kit.Set(skiAndTrack, "isFrontWheel", new[] { true, false });
-            Kit.Set(snowMobile, "vehicleWheelScript", skiAndTrack);
+            WheelScript<VehicleSnowWheel>(snowMobile, new[] { wheels[0], wheels[2] },
+                new[] { At("Ski", root.transform, 0f, 0.1f, 1f).transform, At("Track", root.transform, 0f, 0.2f, -0.9f).transform }, new[] { true, false });
             Kit.Set(snowMobile, "_steeringWheel", At("Handlebar", root.transform, 0f, 1.1f, 0.6f).transform);
             Kit.Set(snowMobile, "stretcherConnPos", At("Hitch", root.transform, 0f, 0.3f, -1.3f).transform);
             return root;
@@ -402,11 +402,7 @@ namespace Host
             Kit.Set(car, "frontWheels", new[] { wheels[0], wheels[1] });
             Kit.Set(car, "backWheels", new[] { wheels[2], wheels[3] });
             Kit.Set(car, "centerOfMass", At("CenterOfMass", t, 0f, 0.3f, 0f).transform);
-            VehicleCarWheel wheelMeshes = root.AddComponent<VehicleCarWheel>();
-            Kit.Set(wheelMeshes, "wheelColliders", wheels);
-            Kit.Set(wheelMeshes, "wheelGraphics", Meshes(wheels));
-            Kit.Set(wheelMeshes, "isFrontWheel", new[] { true, true, false, false });
-            Kit.Set(car, "vehicleWheelScript", wheelMeshes);
+            WheelScript<VehicleCarWheel>(car, wheels, Meshes(wheels), new[] { true, true, false, false });
             Kit.Set(car, "vehicleAudioScript", EngineSound<VehicleCarAudio>(root));
             Kit.Set(car, "vehicleLights", Parts("Light", t, 2, 0.8f));
             Kit.Set(car, "breakLights", Parts("BrakeLight", t, 2, 0.8f));

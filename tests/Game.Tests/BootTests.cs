@@ -12,12 +12,6 @@ namespace Game.Tests
 {
     public class BootTests
     {
-        // Statics of the game keep their values within one process; a new start of the game has them fresh.
-        static GameRun NewStart(string dataDir = null, params string[] settings)
-        {
-            return new GameRun(dataDir, settings);
-        }
-
         static int FrameOf(List<string> lines, List<int> frames, string part)
         {
             int i = lines.FindIndex(l => l.Contains(part));
@@ -27,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void FirstBootWritesAndAppliesTheDefaultsLoadsTheBundlesAndGoesThroughIntroToGame()
         {
-            using (GameRun run = NewStart())
+            using (GameRun run = new GameRun())
             {
                 List<string> lines = new List<string>();
                 List<int> frames = new List<int>();
@@ -52,7 +46,7 @@ namespace Game.Tests
         public void OptionsChosenInTheMenuAreShownKeptAndUsedByTheNextStart()
         {
             string data;
-            using (GameRun run = NewStart())
+            using (GameRun run = new GameRun())
             {
                 data = run.DataDir;
                 run.Start("Game", "80 button Button_OptionsMenu", "81 button Button_Resolution", "82 button Button_Fullscreen",
@@ -63,7 +57,7 @@ namespace Game.Tests
                 Assert.Equal(0, PlayerPrefs.GetInt("graphics"));
                 Assert.True(File.Exists(Path.Combine(data, "Settings.json")));
             }
-            using (GameRun run = NewStart(data))
+            using (GameRun run = new GameRun(data))
             {
                 run.Start("Boot").Until(70);
                 Assert.Equal(new[] { 1600, 900, 0 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
@@ -76,7 +70,7 @@ namespace Game.Tests
         {
             foreach (string saveKey in new[] { "1", "0" })
             {
-                using (GameRun run = NewStart())
+                using (GameRun run = new GameRun())
                 {
                     PlayerPrefs.SetString("firstPlaying", saveKey);
                     PlayerPrefs.SetInt("graphics", 0);
@@ -93,7 +87,7 @@ namespace Game.Tests
         public void TheWorldBundleComesFromTheSceneNamesFirstTwoLetters()
         {
             FieldInfo world = typeof(AssetBundleLoader).GetField("worldBundle", BindingFlags.NonPublic | BindingFlags.Static);
-            using (GameRun run = NewStart())
+            using (GameRun run = new GameRun())
             {
                 run.Start("Boot").Until(10);
                 AssetBundleLoader.LoadScene("Intro");
@@ -112,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void SteamLanguageGermanGivesGermanTextsEverywhere()
         {
-            using (GameRun run = NewStart(null, "STEAM_UI_LANGUAGE=german"))
+            using (GameRun run = new GameRun(null, "STEAM_UI_LANGUAGE=german"))
             {
                 run.Start("Boot", "300 button Button_OptionsMenu").Until(301);
                 Assert.True(run.Saw("LanguageID: 1 Language: german"));
@@ -126,7 +120,7 @@ namespace Game.Tests
         [Fact]
         public void AnUnknownSteamLanguageFallsBackToEnglish()
         {
-            using (GameRun run = NewStart(null, "STEAM_UI_LANGUAGE=schinese"))
+            using (GameRun run = new GameRun(null, "STEAM_UI_LANGUAGE=schinese"))
             {
                 run.Start("Boot").Until(5);
                 Assert.True(run.Saw("LanguageID: 0 Language: english"));
@@ -138,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void TrophyManagerStartsSteamAndUnlocksATrophyOnce()
         {
-            using (GameRun run = NewStart())
+            using (GameRun run = new GameRun())
             {
                 run.Start("Boot").Until(3);
                 Assert.True(SteamManager.Initialized && TrophyManager.TrophyManager.RegisterDone);

@@ -82,6 +82,17 @@ namespace Game.Tests
         public int Count(string part) { return Lines.FindAll(l => l.Contains(part)).Count; }
         public string Last(string part) { return Lines.FindLast(l => l.Contains(part)); }
 
+        /// <summary>Each text was printed, each after the one before.</summary>
+        public void InOrder(params string[] texts)
+        {
+            int at = -1;
+            foreach (string text in texts)
+            {
+                at = Lines.FindIndex(at + 1, l => l.Contains(text));
+                Xunit.Assert.True(at >= 0, "not seen in order: " + text);
+            }
+        }
+
         public void Dispose() { Engine.Reset(); }
     }
 }

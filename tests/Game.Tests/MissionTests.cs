@@ -14,10 +14,11 @@ namespace Game.Tests
     {
         const string NewProfile = "190 click @ButtonNew_1", NameTyped = "195 type Ann\\n", StartProfile = "200 click @ButtonStart_1";
 
-        /// <summary>Mission 1's prefab once the scene is built: a test may change its steps before the mission starts.</summary>
-        static List<MissionStep> Mission1Steps(GameRun run)
+        /// <summary>The Game scene started with a new profile, and mission 1's steps once the scene is built: a test may
+        /// change them before the mission starts.</summary>
+        static List<MissionStep> StartMission1(GameRun run)
         {
-            run.Until(2);
+            run.Start("Game", NewProfile, NameTyped, StartProfile).Until(2);
             return GameScene.missions[0].GetComponent<MissionBehavior>().missionSteps;
         }
 
@@ -50,8 +51,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", NewProfile, NameTyped, StartProfile);
-                Mission1Steps(run)[0]._actionNeeded = _MissionActions.FINISH_FAILURE;
+                StartMission1(run)[0]._actionNeeded = _MissionActions.FINISH_FAILURE;
                 run.Until(1700);
                 Assert.Equal(2, run.Count("StartOrFinish = Mission 1"));
                 Assert.False(run.Saw("TopText"));
@@ -64,8 +64,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", NewProfile, NameTyped, StartProfile);
-                Mission1Steps(run)[0]._actionNeeded = _MissionActions.FINISH_SUCCESS;
+                StartMission1(run)[0]._actionNeeded = _MissionActions.FINISH_SUCCESS;
                 run.Until(900);
                 GameObject[] emblems = (GameObject[])Kit.Get(FinalWindow.instance, "emblems");
                 TextMeshProUGUI bottom = (TextMeshProUGUI)Kit.Get(FinalWindow.instance, "bottomText");
@@ -107,8 +106,7 @@ namespace Game.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.Start("Game", NewProfile, NameTyped, StartProfile);
-                Mission1Steps(run)[0]._lockPlayerLook.Add(new MissionStepLockPlayerLook { _targetLook = _TeamMateID.injuredNpc });
+                StartMission1(run)[0]._lockPlayerLook.Add(new MissionStepLockPlayerLook { _targetLook = _TeamMateID.injuredNpc });
                 run.Until(900);
                 _MissionActions[] actions = { _MissionActions.useItem0, _MissionActions.dogSearchNpc, _MissionActions.useItem12, _MissionActions.waitForDogSearch };
                 foreach (_MissionActions action in actions)

@@ -35,17 +35,6 @@ namespace Game.Tests
 
         static Vector3 Player { get { return PlayerController.Instance.transform.position; } }
 
-        /// <summary>Each text was printed, each after the one before.</summary>
-        static void InOrder(GameRun run, params string[] texts)
-        {
-            int at = -1;
-            foreach (string text in texts)
-            {
-                at = run.Lines.FindIndex(at + 1, l => l.Contains(text));
-                Assert.True(at >= 0, "not seen in order: " + text);
-            }
-        }
-
         static string[] Presses(int from, int count, string button)
         {
             string[] lines = new string[count];
@@ -89,7 +78,7 @@ namespace Game.Tests
                 Assert.Equal(PlayerController.Instance.camFpsPositions[1].position, CameraManager.Instance.transform.position);
                 run.Until(1850);
                 Assert.Equal(_CharacterAction.vehicleDriving, PlayerController.Instance._playerAction);
-                InOrder(run, "camera = driving, first person", "camera = driving, third person", "camera = driving, orbit", "camera = driving, first person");
+                run.InOrder("camera = driving, first person", "camera = driving, third person", "camera = driving, orbit", "camera = driving, first person");
             }
         }
 
@@ -104,9 +93,9 @@ namespace Game.Tests
                 run.Until(3560);
                 List<string> icons = new List<string>();
                 for (int i = 1; i <= 12; i++) icons.Add("HUD item icon = Item" + i % 12);
-                InOrder(run, "gear = off", "gear = on");
-                InOrder(run, icons.ToArray());
-                InOrder(run, "HUD item icon = Item11", "item in use = binoculars", "minimap = hidden", "camera view = 20 degrees",
+                run.InOrder("gear = off", "gear = on");
+                run.InOrder(icons.ToArray());
+                run.InOrder("HUD item icon = Item11", "item in use = binoculars", "minimap = hidden", "camera view = 20 degrees",
                     "camera view = 70 degrees", "minimap = shown", "HUD item icon = Item7", "lamp = on",
                     "HUD item icon = Item10", "sound effect = quiet", "Msg = " + TextsManager.Instance._textsList[39], "sound effect = playing",
                     "HUD item icon = Item2", "item in use = signal pistol", "flare = (-80, 0, 14)", "MissionText = Call the base",
@@ -131,7 +120,7 @@ namespace Game.Tests
                 NpcInjuredController hiker = MissionBehavior.Instance.injuredNpcsInMission[0].GetComponent<NpcInjuredController>();
                 Assert.Equal(PlayerController.Instance.transform, hiker.transform.parent.parent);
                 run.Until(5930);
-                InOrder(run, "MissionText = Put bandages", "PopUpText = " + TextsManager.Instance._textsList[39], "hiker = (-74, 0, 31), bandaged",
+                run.InOrder("MissionText = Put bandages", "PopUpText = " + TextsManager.Instance._textsList[39], "hiker = (-74, 0, 31), bandaged",
                     "MissionText = Pick up", "held at CarryPoint, bandaged", "MissionText = Lay the hiker", "stretcher = (-77, 0, 31), the hiker on it", "hiker = gone");
                 Assert.True(NpcStretcher.Instance.blanketObj.activeSelf);
             }
@@ -163,7 +152,7 @@ namespace Game.Tests
                 Assert.Equal("1,2,3,5,8,7,6", Path(run, "Maria"));
                 Assert.Equal("1,2,3,5,8,7,6", Path(run, "Karl"));
                 Assert.Equal("12,13,14", Path(run, "Dog1"));
-                InOrder(run, "MissionText = Call the dog", "Dog1 does = nothing, follows the player", "MissionText = Tell the dog to stay",
+                run.InOrder("MissionText = Call the dog", "Dog1 does = nothing, follows the player", "MissionText = Tell the dog to stay",
                     "Dog1 does = nothing", "MissionText = Send the dog", "MissionText = Follow the dog", "Dog1 does = sniffing",
                     "Dog1 = (-73, 0, 28)", "MissionText = Maria gets on", "Maria = (-70, 1, 26) on FrontSeat", "MissionText = Walk to the hiker");
                 Assert.Equal("view: Maria = (-73, 1, 24)", run.Last("view: Maria"));
@@ -185,7 +174,7 @@ namespace Game.Tests
                 run.Until(1050);
                 Assert.Null(Camera.main.GetComponent<CameraShake>());
                 Assert.True(MissionCamCutScene.Instance == null);
-                InOrder(run, "camera view = 70 degrees, shaking", "Dialog_Background = Maria: A hiker", "camera = mission cut-scene at (-78, 2, 3)",
+                run.InOrder("camera view = 70 degrees, shaking", "Dialog_Background = Maria: A hiker", "camera = mission cut-scene at (-78, 2, 3)",
                     "fake player = (-86, 1, 1) shown", "camera = mission cut-scene, looking at the fake player at (-92, 3, 0)",
                     "camera = mission cut-scene, looking at the fake player at (-92, 3, 8)", "camera view = 70 degrees",
                     "fake player = (-86, 1, 8) shown", "looking at the fake player at (-89, 3, 13)", "Dialog_Background = ", "MissionText = Put on your rescue gear");
@@ -204,7 +193,7 @@ namespace Game.Tests
                 run.Until(1480);
                 Assert.InRange(Player.z, 8f, 9f);
                 Assert.InRange(hinge.eulerAngles.y, 269f, 280f);
-                InOrder(run, "hut door = open -45 degrees, to the north", "hut door = open -90 degrees, to the north");
+                run.InOrder("hut door = open -45 degrees, to the north", "hut door = open -90 degrees, to the north");
             }
         }
 
@@ -216,7 +205,7 @@ namespace Game.Tests
                 "1440 axis Left Stick X = 0.5", "1445 axis Left Stick X = 0", "1470 press Pause"))
             {
                 run.Until(1480);
-                InOrder(run, "log: Input found: Sony DualShock 4", "controls page = PS4_Page1", "controls notes = keyboard keys",
+                run.InOrder("log: Input found: Sony DualShock 4", "controls page = PS4_Page1", "controls notes = keyboard keys",
                     "controls glyphs = Glyphs_PS4", "controls page = PS4_Page2", "controls page = PS4_Page3", "controls page = closed",
                     "selected = Button_Controls", "selected = nothing", "selected = Button_Controls", "minimap = shown");
                 Assert.Equal(GameState.canPlay, SceneGame.Instance._gameState);

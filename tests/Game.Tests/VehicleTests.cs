@@ -49,24 +49,13 @@ namespace Game.Tests
             return run.Start("Game", input.Where(l => int.Parse(l.Split(' ')[0]) <= upTo).ToArray());
         }
 
-        static void InOrder(GameRun run, params string[] parts)
-        {
-            int at = 0;
-            foreach (string part in parts)
-            {
-                int found = run.Lines.FindIndex(at, l => l.Contains(part));
-                Assert.True(found >= 0, "not seen after line " + at + ": " + part);
-                at = found;
-            }
-        }
-
         [Fact]
         public void AtvAndSnowMobile_DriveToTheirMarkers_AndTheCartHooksUp()
         {
             using (GameRun run = Play(3, Mission3, 2650))
             {
                 run.Until(2650);
-                InOrder(run, "Get on the ATV.", "Drive the ATV to the marker.", "You can't do that now", "Switch the engine off before getting out",
+                run.InOrder("Get on the ATV.", "Drive the ATV to the marker.", "You can't do that now", "Switch the engine off before getting out",
                     "ATV lights = headlights on, brake lights off, beacons turning, siren on, horn on",
                     "ATV wheels = steered 20 degrees, rolling", "ATV = engine on, speed 35", "ATV wheels = steered 0 degrees, rolling, braked",
                     "Switch off, get off and hook the stretcher cart", "ATV = engine off", "Connecting the stretcher cart...", "ATV cart = hooked to the ATV",
@@ -88,7 +77,7 @@ namespace Game.Tests
             using (GameRun run = Play(3, Mission3, 3560))
             {
                 run.Until(3560);
-                InOrder(run, "Drive the tracked vehicle to the marker.", "tracked rear doors = open", "tracked tracks = speed 0.5",
+                run.InOrder("Drive the tracked vehicle to the marker.", "tracked rear doors = open", "tracked tracks = speed 0.5",
                     "tracked = engine on, speed 15", "tracked tracks = speed 0.9", "Switch off the engine and get out.", "tracked rear doors = closed",
                     "tracked tracks = speed 0.0", "Maria drives now");
             }
@@ -108,7 +97,7 @@ namespace Game.Tests
                 run.Until(1880);
                 Assert.True(chopper.position.z - lifted.z > 3f && Mathf.Abs(chopper.position.x - lifted.x) > 0.3f, "no pitch or roll");
                 run.Until(4400);
-                InOrder(run, "rotor spinning up", "chopper = engine on, at (85, 5, -30)", "heading 10", "heading 0", "Hold the position and open the side door.",
+                run.InOrder("rotor spinning up", "chopper = engine on, at (85, 5, -30)", "heading 10", "heading 0", "Hold the position and open the side door.",
                     "side door open", "Switch the winch on.", "Lower Maria", "hook 18 m down, Maria on the hook", "Winch Maria and the stretcher back up.",
                     "hook 0 m down, Maria on the hook, stretcher on the hook", "Switch the winch off.", "Close the side door.", "stretcher inside",
                     "Fly back and land", "weather = night", "You can't land or switch off here", "Switch off the engine and get out.",
@@ -127,7 +116,7 @@ namespace Game.Tests
                 Assert.True(Vector3.Distance(chopper.transform.position, GameObject.Find("waypoint_301").transform.position) > 20f);
                 Assert.True(chopper.transform.position.y - VehicleChopperRopeStretcher.Instance.transform.position.y > 8f);
                 run.Until(5350);
-                InOrder(run, "Maria drives now", "Ride along to the base.", "tracked lights = headlights on, brake lights off, beacons turning, siren on",
+                run.InOrder("Maria drives now", "Ride along to the base.", "tracked lights = headlights on, brake lights off, beacons turning, siren on",
                     "cut-scene chopper = at (100, 25, 60)", "Mission complete");
                 Assert.True(Vector3.Distance(VehicleTracked.Instance.transform.position, GameObject.Find("waypoint_206").transform.position) < 6f);
             }
@@ -139,7 +128,7 @@ namespace Game.Tests
             using (GameRun run = Play(3, Mission3, 1600))
             {
                 run.Until(1600);
-                InOrder(run, "NPC car 1 = lap 1, driving", "beacons turning, siren on", "swerving for a siren", "braking for a siren");
+                run.InOrder("NPC car 1 = lap 1, driving", "beacons turning, siren on", "swerving for a siren", "braking for a siren");
                 run.Until(2300);
                 Assert.True(run.Saw("NPC car 1 = lap 2, driving"));
             }
