@@ -70,7 +70,7 @@ namespace StandIn
             }
         }
 
-        internal static UnityEngine.Object Instantiate(UnityEngine.Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static UnityEngine.Object Instantiate(UnityEngine.Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -91,19 +91,8 @@ namespace StandIn
             Transform ct = clone.transform;
             if (position.HasValue)
             {
-                ct.SetParent(parent, false);
                 ct.position = position.Value;
                 ct.rotation = rotation.Value;
-            }
-            else if (!ReferenceEquals(parent, null))
-            {
-                if (worldSpace)
-                {
-                    Vector3 wp = source.transform.position; Quaternion wr = source.transform.rotation;
-                    ct.SetParent(parent, false);
-                    ct.position = wp; ct.rotation = wr;
-                }
-                else ct.SetParent(parent, false);
             }
             else
             {
@@ -118,19 +107,13 @@ namespace StandIn
             else if (clone.activeInHierarchy)
             {
                 List<GameObject> all = new List<GameObject>();
-                Walk(clone, all);
+                Lifecycle.Walk(clone, all);
                 foreach (GameObject g in all)
                     if (g.activeInHierarchy)
                         foreach (Component c in g.components.ToArray()) Lifecycle.Awaken(c);
             }
             if (original is Component) return (UnityEngine.Object)map[original];
             return clone;
-        }
-
-        static void Walk(GameObject go, List<GameObject> list)
-        {
-            list.Add(go);
-            foreach (Transform t in go.transform.children.ToArray()) Walk(t.gameObject, list);
         }
 
         static GameObject CloneObject(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)

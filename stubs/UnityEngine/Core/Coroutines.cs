@@ -29,24 +29,11 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { until = Time.realtimeD + time; }
         public override bool keepWaiting { get { return Time.realtimeD + 1e-6 < until; } }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal object waitingOn;
         internal double waitUntil;
@@ -63,14 +50,11 @@ namespace UnityEngine
         public bool isDone { get { return doneFlag; } }
         public float progress { get { return progressValue; } }
         public bool allowSceneActivation = true;
-        public int priority;
-        public event Action<AsyncOperation> completed;
         internal void Advance() { if (onAdvance != null) onAdvance(); }
         internal void Finish()
         {
             progressValue = 1f;
             doneFlag = true;
-            if (completed != null) completed(this);
         }
     }
 }
@@ -96,14 +80,10 @@ namespace StandIn
             return c;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine co, string method)
+        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine c in running.ToArray())
-            {
-                if (!ReferenceEquals(c.owner, owner)) continue;
-                if ((routine != null && ReferenceEquals(c.routine, routine)) || (co != null && ReferenceEquals(c, co)) || (method != null && c.methodName == method))
-                    Kill(c);
-            }
+                if (ReferenceEquals(c.owner, owner) && ReferenceEquals(c.routine, routine)) Kill(c);
         }
         internal static void StopAll(MonoBehaviour owner)
         {

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -149,12 +150,9 @@ namespace StandIn
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && ReferenceEquals(go.transform.parent, null) && !go.dontDestroyOnLoad) Lifecycle.DestroyNow(go);
             activeScene = scene;
-            Time.levelLoadTime = Time.timeD;
             Print("scene: " + scene.name);
             Build(scene.build);
-            if (SceneLoaded != null) SceneLoaded(scene.name);
         }
-        public static event Action<string> SceneLoaded;
 
         // ---- frames ----
         public static bool QuitRequested;
@@ -189,21 +187,21 @@ namespace StandIn
             while (Time.fixedTimeD + Time.fixedDeltaTime <= Time.timeD + 1e-9 && Time.timeScale > 0f)
             {
                 Time.BeginFixed();
-                foreach (MonoBehaviour b in Active()) if (b.started) Lifecycle.Call(b, b.msgs.FixedUpdate);
+                CallAll(m => m.FixedUpdate);
                 if (PhysicsStep != null) Safe(PhysicsStep);
                 Coroutines.Resume(Coroutines.Phase.Fixed);
                 Time.EndFixed();
             }
 
-            foreach (MonoBehaviour b in Active()) if (b.started) Lifecycle.Call(b, b.msgs.Update);
+            CallAll(m => m.Update);
             Invokes.Run();
             Coroutines.Resume(Coroutines.Phase.Update);
             foreach (AsyncOperation op in loading.ToArray()) op.Advance();
             loading.RemoveAll(o => o.onAdvance == null);
-            foreach (MonoBehaviour b in Active()) if (b.started) Lifecycle.Call(b, b.msgs.LateUpdate);
+            CallAll(m => m.LateUpdate);
 
             if (BeforeGUI != null) BeforeGUI();
-            foreach (MonoBehaviour b in Active()) if (b.started) Lifecycle.Call(b, b.msgs.OnGUI);
+            CallAll(m => m.OnGUI);
             if (AfterGUI != null) AfterGUI();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 
@@ -239,12 +237,13 @@ namespace StandIn
             }
         }
 
-        static List<MonoBehaviour> Active()
+        /// <summary>Calls one message on each started, enabled behaviour of an active object that has it (chosen before the first call).</summary>
+        static void CallAll(Func<Lifecycle.Messages, MethodInfo> message)
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>(behaviours.Count);
+            List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (MonoBehaviour b in behaviours)
-                if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy) list.Add(b);
-            return list;
+                if (b.started && message(b.msgs) != null && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) list.Add(b);
+            foreach (MonoBehaviour b in list) Lifecycle.Call(b, message(b.msgs));
         }
 
         static void ProcessDestroys()
@@ -266,7 +265,7 @@ namespace StandIn
             Invokes.Clear(); Coroutines.Clear(); shownTexts.Clear(); settings.Clear();
             scenes.Clear(); activeScene = null; pendingScene = null; pendingOperation = null; loading.Clear();
             QuitRequested = false; buildDepth = 0;
-            BeforeFrame = null; BeforeGUI = null; AfterGUI = null; FrameEnded = null; Printed = null; SceneLoaded = null;
+            BeforeFrame = null; BeforeGUI = null; AfterGUI = null; FrameEnded = null; Printed = null;
             Time.Reset(); InputState.Reset(); Screen.Reset(); QualitySettings.Reset();
             UnityEngine.Random.InitState(12345);
             if (Resetting != null) Resetting();

@@ -17,7 +17,6 @@ namespace UnityEngine
         public int layer;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Type[])null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -64,8 +63,6 @@ namespace UnityEngine
                 return false;
             }
         }
-        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
@@ -92,12 +89,8 @@ namespace UnityEngine
                 components[i] = rt;
                 return rt;
             }
-            foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                RequireComponent r = (RequireComponent)a;
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
-            }
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             Cloner.ApplySerializedDefaults(c);
@@ -115,25 +108,14 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>() { return ToArray<T>(Collect(typeof(T), false, true, false)); }
-        public Component[] GetComponents(Type type) { return Collect(type, false, true, false).ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            List<Component> l = Collect(typeof(T), true, includeInactive, true);
+            List<Component> l = Collect(typeof(T), includeInactive, true);
             return l.Count > 0 ? (T)(object)l[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type) { List<Component> l = Collect(type, true, false, true); return l.Count > 0 ? l[0] : null; }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return ToArray<T>(Collect(typeof(T), true, includeInactive, false)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, true, includeInactive, false).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return ToArray<T>(Collect(typeof(T), includeInactive, false)); }
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
         public T GetComponentInParent<T>(bool includeInactive)
         {
@@ -145,34 +127,23 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<Component> l = new List<Component>();
-            for (Transform t = transformComponent; !ReferenceEquals(t, null); t = t.parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                foreach (Component c in t.gameObject.components) if (!c.destroyed && c is T) l.Add(c);
-            }
-            return ToArray<T>(l);
-        }
 
-        List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly)
+        List<Component> Collect(Type type, bool includeInactive, bool firstOnly)
         {
             List<Component> result = new List<Component>();
-            CollectInto(this, type, children, includeInactive, firstOnly, result, firstOnly);
+            CollectInto(this, type, includeInactive, firstOnly, result, firstOnly);
             return result;
         }
         // GetComponentInChildren (firstOnly) always searches the object it is called on, active or not.
-        static void CollectInto(GameObject go, Type type, bool children, bool includeInactive, bool firstOnly, List<Component> result, bool self = false)
+        static void CollectInto(GameObject go, Type type, bool includeInactive, bool firstOnly, List<Component> result, bool self = false)
         {
-            if (includeInactive || go.activeInHierarchy || !children || self)
+            if (includeInactive || go.activeInHierarchy || self)
                 foreach (Component c in go.components)
                     if (!c.destroyed && type.IsInstanceOfType(c)) { result.Add(c); if (firstOnly) return; }
-            if (!children) return;
             foreach (Transform child in go.transform.children.ToArray())
             {
                 if (child.gameObject.destroyed) continue;
-                CollectInto(child.gameObject, type, true, includeInactive, firstOnly, result);
+                CollectInto(child.gameObject, type, includeInactive, firstOnly, result);
                 if (firstOnly && result.Count > 0) return;
             }
         }
@@ -186,24 +157,14 @@ namespace UnityEngine
         // ---- messages ----
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Messages.Send(this, methodName, value, options, false, value != null);
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             Messages.Send(this, methodName, parameter, options, true, parameter != null);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (Transform t = transformComponent; !ReferenceEquals(t, null); t = t.parent)
-                any |= Messages.Send(t.gameObject, methodName, value, SendMessageOptions.DontRequireReceiver, false, value != null);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- find ----
@@ -227,7 +188,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Engine.objects)

@@ -20,20 +20,10 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) { return InputState.Held(key); }
-        public static bool GetKeyDown(KeyCode key) { return InputState.Down(key); }
-        public static bool GetKeyUp(KeyCode key) { return InputState.Up(key); }
-        public static bool GetKey(string name) { return GetKey(InputState.Parse(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(InputState.Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(InputState.Parse(name)); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return InputState.mouse; } }
         public static string inputString { get { return InputState.TypedThisFrame; } }
-        public static bool anyKey { get { return InputState.AnyHeld; } }
-        public static bool anyKeyDown { get { return InputState.AnyDown; } }
         public static float GetAxis(string axisName) { return InputState.Axis(axisName); }
-        public static float GetAxisRaw(string axisName) { return InputState.Axis(axisName); }
     }
 }
 
@@ -42,8 +32,7 @@ namespace StandIn
     /// <summary>The start program's side of legacy input: keys, mouse, typed text and axes per frame.</summary>
     public static class InputState
     {
-        class Key { public bool held; public int downFrame = -1; public int upFrame = -1; }
-        static readonly Dictionary<KeyCode, Key> keys = new Dictionary<KeyCode, Key>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Vector3 mouse;
         static string typed = "";
@@ -51,11 +40,7 @@ namespace StandIn
 
         public static void SetKey(KeyCode key, bool pressed)
         {
-            Key k;
-            if (!keys.TryGetValue(key, out k)) keys[key] = k = new Key();
-            if (k.held == pressed) return;
-            k.held = pressed;
-            if (pressed) k.downFrame = Time.frameCount; else k.upFrame = Time.frameCount;
+            if (pressed) held.Add(key); else held.Remove(key);
         }
         public static void SetMousePosition(Vector3 position) { mouse = position; }
         public static void SetAxis(string name, float value) { axes[name] = value; }
@@ -68,11 +53,7 @@ namespace StandIn
         }
         internal static string TypedThisFrame { get { return typedFrame == Time.frameCount ? typed : ""; } }
 
-        internal static bool Held(KeyCode key) { Key k; return keys.TryGetValue(key, out k) && k.held; }
-        internal static bool Down(KeyCode key) { Key k; return keys.TryGetValue(key, out k) && k.downFrame == Time.frameCount; }
-        internal static bool Up(KeyCode key) { Key k; return keys.TryGetValue(key, out k) && k.upFrame == Time.frameCount; }
-        internal static bool AnyHeld { get { foreach (Key k in keys.Values) if (k.held) return true; return false; } }
-        internal static bool AnyDown { get { foreach (Key k in keys.Values) if (k.downFrame == Time.frameCount) return true; return false; } }
+        internal static bool Held(KeyCode key) { return held.Contains(key); }
         internal static float Axis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 
         public static KeyCode Parse(string name)
@@ -87,6 +68,6 @@ namespace StandIn
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 
-        internal static void Reset() { keys.Clear(); axes.Clear(); mouse = Vector3.zero; typed = ""; typedFrame = -1; }
+        internal static void Reset() { held.Clear(); axes.Clear(); mouse = Vector3.zero; typed = ""; typedFrame = -1; }
     }
 }

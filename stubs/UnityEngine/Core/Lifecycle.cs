@@ -83,7 +83,8 @@ namespace StandIn
             else Call(b, b.msgs.OnDisable);
         }
 
-        static void Walk(GameObject go, List<GameObject> list)
+        /// <summary>The object and its whole subtree, parents before children.</summary>
+        internal static void Walk(GameObject go, List<GameObject> list)
         {
             list.Add(go);
             foreach (Transform child in go.transform.children.ToArray()) Walk(child.gameObject, list);
@@ -197,12 +198,12 @@ namespace StandIn
     internal static class Messages
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Finds an instance method by name with the given parameter count (-1: any), through base classes.</summary>
         internal static MethodInfo Find(Type t, string name, int parameters)
         {
-            string key = t.FullName + "|" + name + "|" + parameters;
+            var key = (t, name, parameters);
             MethodInfo found;
             if (cache.TryGetValue(key, out found)) return found;
             for (Type type = t; type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
@@ -218,13 +219,6 @@ namespace StandIn
             }
             cache[key] = found;
             return found;
-        }
-
-        /// <summary>Calls a message on one object, as SendMessage does for one component. Returns the result.</summary>
-        internal static object Invoke(Component target, string name, object value, bool hasValue)
-        {
-            MethodInfo m;
-            return InvokeMethod(target, name, value, hasValue, out m);
         }
 
         static object InvokeMethod(Component target, string name, object value, bool hasValue, out MethodInfo m)
@@ -259,7 +253,7 @@ namespace StandIn
         {
             bool received = false;
             List<GameObject> targets = new List<GameObject>();
-            Collect(go, broadcast, targets);
+            if (broadcast) Lifecycle.Walk(go, targets); else targets.Add(go);
             foreach (GameObject g in targets)
             {
                 if (g.destroyed || !g.activeInHierarchy) continue;
@@ -276,39 +270,29 @@ namespace StandIn
                 Debug.LogError("SendMessage " + name + " has no receiver!");
             return received;
         }
-
-        static void Collect(GameObject go, bool children, List<GameObject> list)
-        {
-            list.Add(go);
-            if (!children) return;
-            foreach (Transform t in go.transform.children.ToArray()) Collect(t.gameObject, true, list);
-        }
     }
 
     /// <summary>Invoke / InvokeRepeating: due calls run after Update, in the order they were made.</summary>
     internal static class Invokes
     {
-        class Entry { public MonoBehaviour target; public string method; public double due; public float repeat; public long order; }
+        class Entry { public MonoBehaviour target; public string method; public MethodInfo message; public double due; public float repeat; public long order; }
         static readonly List<Entry> entries = new List<Entry>();
         static long counter;
 
         internal static void Add(MonoBehaviour b, string method, float delay, float repeat)
         {
             if (repeat == 0f) { Debug.LogError("Invoke repeat rate has to be larger than 0.00001F)"); return; }
-            if (Messages.Find(b.GetType(), method, 0) == null)
+            MethodInfo message = Messages.Find(b.GetType(), method, 0);
+            if (message == null)
             {
                 Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + method + " couldn't be called.");
                 return;
             }
-            entries.Add(new Entry { target = b, method = method, due = Time.timeD + Math.Max(0f, delay), repeat = repeat, order = counter++ });
+            entries.Add(new Entry { target = b, method = method, message = message, due = Time.timeD + Math.Max(0f, delay), repeat = repeat, order = counter++ });
         }
         internal static void Cancel(MonoBehaviour b, string method)
         {
             entries.RemoveAll(e => ReferenceEquals(e.target, b) && (method == null || e.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour b, string method)
-        {
-            return entries.Exists(e => ReferenceEquals(e.target, b) && (method == null || e.method == method));
         }
         internal static void Clear() { entries.Clear(); }
 
@@ -324,7 +308,7 @@ namespace StandIn
                 if (next.target.destroyed) { entries.Remove(next); continue; }
                 if (next.repeat > 0f) { next.due += next.repeat; next.order = counter++; }
                 else entries.Remove(next);
-                Lifecycle.Call(next.target, Messages.Find(next.target.GetType(), next.method, 0));
+                Lifecycle.Call(next.target, next.message);
             }
         }
     }

@@ -11,8 +11,6 @@ namespace UnityEngine
         public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-
     public static class Screen
     {
         static readonly Resolution[] modes =
@@ -21,35 +19,26 @@ namespace UnityEngine
         };
         static Resolution Make(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
 
-        static int w, h, hz;
+        static int w, h;
         static bool full;
         static Screen() { Reset(); }
-        internal static void Reset() { w = 1920; h = 1080; hz = 60; full = true; }
+        internal static void Reset() { w = 1920; h = 1080; full = true; }
 
         public static int width { get { return w; } }
         public static int height { get { return h; } }
-        public static float dpi { get { return 96f; } }
         public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
-        public static Resolution currentResolution { get { return new Resolution { width = w, height = h, refreshRate = hz }; } }
         public static bool fullScreen { get { return full; } set { full = value; } }
-        public static FullScreenMode fullScreenMode
-        {
-            get { return full ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-            set { full = value != FullScreenMode.Windowed; }
-        }
         [System.Obsolete] public static bool lockCursor { get { return Cursor.lockState == CursorLockMode.Locked; } set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; } }
         public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             w = width; h = height; full = fullscreen;
-            if (preferredRefreshRate > 0) hz = preferredRefreshRate;
         }
     }
 
     public static class QualitySettings
     {
         static int level = 3;
-        public static string[] names { get { return new[] { "Low", "Medium", "High", "Very High" }; } }
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, 3); }

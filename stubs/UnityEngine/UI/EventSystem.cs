@@ -10,11 +10,8 @@ namespace UnityEngine.EventSystems
             get { return currentSystem; }
             set { currentSystem = value; }
         }
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get { return selected; } }
-        public bool alreadySelecting { get { return false; } }
         public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { this.selected = selected; }
         /// <summary>True when the mouse lies on a live raycast-target Graphic, its RectTransform read as screen pixels
         /// (an overlay canvas).</summary>
         public bool IsPointerOverGameObject()
@@ -32,11 +29,5 @@ namespace UnityEngine.EventSystems
         }
         protected override void OnEnable() { if (currentSystem == null) currentSystem = this; }
         protected override void OnDisable() { if (currentSystem == this) currentSystem = null; }
-        protected override void Start() { if (firstSelectedGameObject != null && selected == null) selected = firstSelectedGameObject; }
-    }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
         public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
@@ -18,7 +17,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         string shown = "";
-        public int fontSize = 14;
         public virtual string text
         {
             get { return shown; }
@@ -33,11 +31,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public Sprite sprite;
-        public Sprite overrideSprite;
-        public Type type;
-        public bool preserveAspect;
         float fill = 1f;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
@@ -70,11 +64,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void OnDisable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDestroy() { }
-        public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 }
