@@ -1,6 +1,6 @@
 // Stand-in for Unity's Animator and AnimatorStateInfo: parameters, speed and the current state's name and
 // normalized time (1 s per state, advancing with scaled time x speed). No controller, no poses: the state
-// changes only through Play, and the Animator starts over (default state, no parameters) when disabled.
+// stays the default one, and the Animator starts over (no parameters, time 0) when disabled.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -21,7 +21,6 @@ namespace UnityEngine
         const string DefaultState = "Idle";
         const float StateLength = 1f;
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        [NonSerialized] string state = DefaultState;
         [NonSerialized] float normalized;
         public float speed { get; set; } = 1f;
 
@@ -29,21 +28,12 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
-        /// <summary>Starts the state; with no normalizedTime given, a state already playing goes on from where it is.</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            if (float.IsNegativeInfinity(normalizedTime)) { if (state == stateName) return; normalizedTime = 0f; }
-            state = stateName;
-            normalized = normalizedTime;
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { stateName = state, time = normalized };
+            return new AnimatorStateInfo { stateName = DefaultState, time = normalized };
         }
 
         void ITicked.Tick() { normalized += Time.deltaTime * speed / StateLength; }
@@ -53,7 +43,6 @@ namespace UnityEngine
         {
             Ticker.Remove(this);
             parameters.Clear();
-            state = DefaultState;
             normalized = 0f;
         }
     }

@@ -18,6 +18,6 @@ namespace StandIn
             if (!live.Contains(component)) live.Add(component);
         }
         internal static void Remove(ITicked component) { live.Remove(component); }
-        static void Tick() { foreach (ITicked c in live.ToArray()) c.Tick(); }
+        static void Tick() { foreach (ITicked c in live) c.Tick(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource: clip, volume, pitch, loop and play state on simulated time, no sound.
+// Stand-in for Unity's AudioSource: clip, pitch, loop and play state on simulated time, no sound.
 // A playing clip ends after clip.length / |pitch| seconds (unless it loops); audio is not slowed by Time.timeScale.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour, ITicked
     {
-        float sourceVolume = 1f;
         float sourcePitch = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] double playhead;
@@ -17,7 +16,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float volume { get { return sourceVolume; } set { sourceVolume = Mathf.Clamp01(value); } }
         public float pitch { get { return sourcePitch; } set { sourcePitch = Mathf.Clamp(value, -3f, 3f); } }
         public bool isPlaying { get { return playing || oneShots.Count > 0; } }
 

@@ -6,20 +6,17 @@ namespace UnityEngine
     public static class Random
     {
         static uint s0, s1, s2, s3;
-        static int seedValue;
 
         static Random() { InitState(0); }
 
         public static void InitState(int seed)
         {
-            seedValue = seed;
             s0 = (uint)seed;
             s1 = s0 * 1812433253u + 1u;
             s2 = s1 * 1812433253u + 1u;
             s3 = s2 * 1812433253u + 1u;
             if ((s0 | s1 | s2 | s3) == 0u) s3 = 1u;
         }
-        public static int seed { get { return seedValue; } set { InitState(value); } }
 
         static uint Next()
         {
@@ -52,23 +49,5 @@ namespace UnityEngine
             }
         }
         public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Cbrt(value); } }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
-            }
-        }
-        // Uniformly distributed rotation (Shoemake's method).
-        public static Quaternion rotation
-        {
-            get
-            {
-                float u1 = value, a = Range(0f, 2f * Mathf.PI), b = Range(0f, 2f * Mathf.PI);
-                float p = Mathf.Sqrt(1f - u1), q = Mathf.Sqrt(u1);
-                return new Quaternion(p * Mathf.Sin(a), p * Mathf.Cos(a), q * Mathf.Sin(b), q * Mathf.Cos(b));
-            }
-        }
     }
 }

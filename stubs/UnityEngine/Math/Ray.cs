@@ -7,8 +7,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { rayOrigin = origin; rayDirection = direction.normalized; }
 
-        public Vector3 origin { get { return rayOrigin; } set { rayOrigin = value; } }
-        public Vector3 direction { get { return rayDirection; } set { rayDirection = value.normalized; } }
+        public Vector3 origin { get { return rayOrigin; } }
+        public Vector3 direction { get { return rayDirection; } }
         public Vector3 GetPoint(float distance) { return rayOrigin + rayDirection * distance; }
 
         public override string ToString() { return "Origin: " + rayOrigin + ", Dir: " + rayDirection; }

@@ -15,9 +15,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
-        public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
-        public Vector3 velocity { get; private set; }
         public bool isGrounded { get { return grounded; } }
 
         internal override Bounds WorldBounds()
@@ -48,7 +46,6 @@ namespace UnityEngine
             CollisionFlags flags = CollisionFlags.None;
             List<Collider> solids = Solids();
             List<Bounds> boxes = solids.ConvertAll(c => c.bounds);
-            Vector3 start = transform.position;
             foreach (int axis in new[] { 0, 2, 1 })
             {
                 float d = motion[axis];
@@ -83,7 +80,6 @@ namespace UnityEngine
                 if (push.y > 0f) flags |= CollisionFlags.Below;
             }
             grounded = (flags & CollisionFlags.Below) != 0;
-            velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             return flags;
         }
 

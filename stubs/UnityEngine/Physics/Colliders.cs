@@ -1,5 +1,5 @@
-// Stand-in for Unity's Collider and its shapes (BoxCollider, SphereCollider, CapsuleCollider, MeshCollider): each
-// shape is kept as its world axis-aligned bounds. A collider is live while enabled on an active object.
+// Stand-in for Unity's Collider and BoxCollider: each shape is kept as its world axis-aligned bounds. A collider is
+// live while enabled on an active object.
 using System;
 using StandIn;
 
@@ -69,37 +69,5 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         internal override Bounds WorldBounds() { return Box(transform, center, size * 0.5f); }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override Bounds WorldBounds()
-        {
-            float r = radius * MaxScale(transform);
-            return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>The capsule's axis: 0 = X, 1 = Y, 2 = Z.</summary>
-        public int direction { get; set; } = 1;
-        internal override Bounds WorldBounds()
-        {
-            Vector3 half = new Vector3(radius, radius, radius);
-            half[Math.Max(0, Math.Min(2, direction))] = Math.Max(height * 0.5f, radius);
-            return Box(transform, center, half);
-        }
-    }
-
-    /// <summary>Without mesh data in the stand-in, a mesh collider is the unit cube under its transform.</summary>
-    public class MeshCollider : Collider
-    {
-        internal override Bounds WorldBounds() { return Box(transform, Vector3.zero, Vector3.one * 0.5f); }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotationZ = 64, FreezeRotation = 112
     }
 
     [Flags]
@@ -23,7 +23,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.mask = intVal; return m; }
     }
@@ -31,7 +30,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -46,14 +44,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Passed to OnCollisionEnter; the game reads nothing from it.</summary>
     public class Collision
     {
-        internal Collision(Collider other, Vector3 relativeVelocity) { collider = other; this.relativeVelocity = relativeVelocity; }
-        public Vector3 relativeVelocity { get; private set; }
-        public Collider collider { get; private set; }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { Rigidbody body = rigidbody; return body != null ? body.transform : collider.transform; } }
+        internal Collision() { }
     }
 
     public static class Physics
@@ -115,33 +109,13 @@ namespace StandIn
                 if (ignore != null && (c.isTrigger || c is CharacterController || c.attachedRigidbody == ignore)) continue;
                 Bounds b = c.bounds;
                 float d;
-                if (Inside(b, origin) || !b.IntersectRay(ray, out d) || d < 0f || d > best) continue;
+                if (!b.IntersectRay(ray, out d) || d < 0f || d > best) continue;
                 best = d;
                 hit.point = ray.GetPoint(d);
                 hit.distance = d;
-                hit.normal = FaceNormal(b, hit.point);
                 hit.collider = c;
             }
             return hit.collider != null;
-        }
-
-        static bool Inside(Bounds b, Vector3 p)
-        {
-            Vector3 lo = b.min, hi = b.max;
-            return p.x > lo.x && p.x < hi.x && p.y > lo.y && p.y < hi.y && p.z > lo.z && p.z < hi.z;
-        }
-
-        static Vector3 FaceNormal(Bounds b, Vector3 p)
-        {
-            Vector3 normal = Vector3.zero;
-            float best = float.MaxValue;
-            for (int i = 0; i < 3; i++)
-            {
-                float toMin = Math.Abs(p[i] - b.min[i]), toMax = Math.Abs(b.max[i] - p[i]);
-                if (toMin < best) { best = toMin; normal = Vector3.zero; normal[i] = -1f; }
-                if (toMax < best) { best = toMax; normal = Vector3.zero; normal[i] = 1f; }
-            }
-            return normal;
         }
 
         internal static bool Overlap(Bounds a, Bounds b, float slop)
@@ -213,7 +187,7 @@ namespace StandIn
         {
             float dt = Time.fixedDeltaTime;
             Dictionary<Rigidbody, List<WheelCollider>> wheels = new Dictionary<Rigidbody, List<WheelCollider>>();
-            foreach (Collider c in colliders.ToArray())
+            foreach (Collider c in colliders)
             {
                 WheelCollider w = c as WheelCollider;
                 if (w == null) continue;
@@ -224,18 +198,17 @@ namespace StandIn
                 wheels[body].Add(w);
             }
             foreach (var p in wheels) WheelCollider.Drive(p.Key, p.Value, dt);
-            foreach (Rigidbody body in bodies.ToArray()) body.Integrate(dt);
-            Contacts(Shapes());
-
+            foreach (Rigidbody body in bodies) body.Integrate(dt);
             List<Shape> shapes = Shapes();
-            foreach (Rigidbody body in bodies.ToArray())
+            if (Contacts(shapes)) shapes = Shapes();  // the OnCollisionEnter handlers may have moved things
+            foreach (Rigidbody body in bodies)
             {
                 if (!Dynamic(body)) continue;
                 List<WheelCollider> own;
                 if (wheels.TryGetValue(body, out own)) WheelCollider.Support(body, own);
                 PushOut(body, shapes);
             }
-            foreach (Joint j in joints.ToArray()) j.Hold();
+            foreach (Joint j in joints) j.Hold();
             Triggers(Shapes());
         }
 
@@ -248,9 +221,9 @@ namespace StandIn
                 Bounds mine = own.collider.bounds;
                 foreach (Shape s in shapes)
                 {
-                    if (!s.Solid || s.body == body || Dynamic(s.body) || Joined(body, s.body) || s.collider.transform.IsChildOf(body.transform)) continue;
                     Vector3 push;
-                    if (!Separation(mine, s.bounds, frozen, out push)) continue;
+                    if (!s.Solid || s.body == body || Dynamic(s.body) || !Separation(mine, s.bounds, frozen, out push)) continue;
+                    if (Joined(body, s.body) || s.collider.transform.IsChildOf(body.transform)) continue;
                     body.transform.position += push;
                     mine.center += push;
                     Vector3 n = push.normalized;
@@ -260,8 +233,9 @@ namespace StandIn
             }
         }
 
-        /// <summary>OnCollisionEnter on the first step two solid colliders touch, one of them on a non-kinematic body.</summary>
-        static void Contacts(List<Shape> shapes)
+        /// <summary>OnCollisionEnter on the first step two solid colliders touch, one of them on a non-kinematic body.
+        /// True when some pair began to touch.</summary>
+        static bool Contacts(List<Shape> shapes)
         {
             HashSet<(int, int, int, int)> now = new HashSet<(int, int, int, int)>();
             List<Shape[]> entered = new List<Shape[]>();
@@ -272,8 +246,8 @@ namespace StandIn
                 for (int j = 0; j < shapes.Count; j++)
                 {
                     Shape b = shapes[j];
-                    if (i == j || !b.Solid || a.body == b.body || (Dynamic(b.body) && j < i) || Joined(a.body, b.body)) continue;
-                    if (!Overlap(a.bounds, b.bounds, ContactSlop)) continue;
+                    if (i == j || !b.Solid || a.body == b.body || (Dynamic(b.body) && j < i) || !Overlap(a.bounds, b.bounds, ContactSlop)) continue;
+                    if (Joined(a.body, b.body)) continue;
                     var key = Key(a.collider, b.collider);
                     now.Add(key);
                     if (!contacts.Contains(key)) entered.Add(new[] { a, b });
@@ -282,13 +256,11 @@ namespace StandIn
             contacts = now;
             foreach (Shape[] pair in entered)
             {
-                Vector3 relative = Velocity(pair[0].body) - Velocity(pair[1].body);
-                Notify(pair[0].collider, "OnCollisionEnter", new Collision(pair[1].collider, relative));
-                Notify(pair[1].collider, "OnCollisionEnter", new Collision(pair[0].collider, -relative));
+                Notify(pair[0].collider, "OnCollisionEnter", new Collision());
+                Notify(pair[1].collider, "OnCollisionEnter", new Collision());
             }
+            return entered.Count > 0;
         }
-
-        static Vector3 Velocity(Rigidbody body) { return body != null ? body.velocity : Vector3.zero; }
 
         /// <summary>OnTriggerEnter/Stay/Exit for overlaps of a trigger with a collider moved by a body or character controller.</summary>
         static void Triggers(List<Shape> shapes)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Rigidbody: each physics step it integrates gravity, drag and the forces and torques added
 // since the last step (every ForceMode) into velocity and angular velocity, honours the constraints and isKinematic,
-// and applies MovePosition/MoveRotation. Contacts with solid colliders are resolved by StandIn.PhysicsWorld.
+// and applies MoveRotation. Contacts with solid colliders are resolved by StandIn.PhysicsWorld.
 using System;
 using StandIn;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         const float MaxAngularVelocity = 7f;
         [NonSerialized] Vector3 pendingVelocity, pendingAngularVelocity;
-        [NonSerialized] Vector3? movePosition;
         [NonSerialized] Quaternion? moveRotation;
 
         public Vector3 velocity { get; set; }
@@ -28,7 +27,7 @@ namespace UnityEngine
         }
         /// <summary>In the body's local space.</summary>
         public Vector3 centerOfMass { get; set; }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Quaternion rotation { get { return transform.rotation; } }
 
         internal Vector3 WorldCenterOfMass() { return transform.position + transform.rotation * centerOfMass; }
 
@@ -56,18 +55,15 @@ namespace UnityEngine
         {
             if (!isKinematic) pendingVelocity += Change(force, mode, mass);
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic) pendingAngularVelocity += Change(torque, mode, Inertia());
         }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             AddForce(force, mode);
             AddTorque(Vector3.Cross(position - WorldCenterOfMass(), force), mode);
         }
-        public void MovePosition(Vector3 position) { movePosition = position; }
         public void MoveRotation(Quaternion rot) { moveRotation = rot; }
 
         Vector3 Free(Vector3 v, int firstFlag)
@@ -83,7 +79,7 @@ namespace UnityEngine
         {
             Vector3 pos = transform.position;
             Quaternion rot = transform.rotation;
-            bool moved = movePosition.HasValue || moveRotation.HasValue;
+            bool moved = moveRotation.HasValue;
             if (!isKinematic)
             {
                 Vector3 v = velocity + pendingVelocity;
@@ -97,9 +93,7 @@ namespace UnityEngine
                 moved = true;
             }
             pendingVelocity = pendingAngularVelocity = Vector3.zero;
-            if (movePosition.HasValue) pos = movePosition.Value;
             if (moveRotation.HasValue) rot = moveRotation.Value;
-            movePosition = null;
             moveRotation = null;
             if (moved) transform.SetPositionAndRotation(pos, rot);
         }

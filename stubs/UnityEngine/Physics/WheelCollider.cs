@@ -13,8 +13,6 @@ namespace UnityEngine
     public struct WheelHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider collider { get; set; }
     }
 
     public class WheelCollider : Collider
@@ -22,7 +20,6 @@ namespace UnityEngine
         [NonSerialized] bool grounded;
         [NonSerialized] WheelHit groundHit;
         [NonSerialized] float groundDistance;  // from the wheel centre down to the ground
-        [NonSerialized] float spin;
 
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
@@ -31,19 +28,11 @@ namespace UnityEngine
         public float brakeTorque { get; set; }
         public float steerAngle { get; set; }
         public float rpm { get; private set; }
-        public bool isGrounded { get { return grounded; } }
 
         public bool GetGroundHit(out WheelHit hit)
         {
             hit = groundHit;
             return grounded;
-        }
-
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            Vector3 up = transform.up;
-            pos = grounded ? groundHit.point + up * radius : transform.TransformPoint(center) - up * suspensionDistance;
-            quat = transform.rotation * Quaternion.Euler(spin, steerAngle, 0f);
         }
 
         internal override Bounds WorldBounds()
@@ -58,7 +47,7 @@ namespace UnityEngine
             Vector3 up = transform.up;
             RaycastHit hit;
             grounded = PhysicsWorld.Cast(transform.TransformPoint(center) + up * radius, -up, radius * 2f + suspensionDistance, ~(1 << 2), attachedRigidbody, out hit);
-            groundHit = grounded ? new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider } : new WheelHit();
+            groundHit = grounded ? new WheelHit { point = hit.point } : new WheelHit();
             groundDistance = grounded ? hit.distance - radius : 0f;
         }
 
@@ -109,10 +98,7 @@ namespace UnityEngine
                 body.angularVelocity = up * yaw;  // the ground holds pitch and roll
             }
             foreach (WheelCollider w in wheels)
-            {
                 if (w.grounded) w.rpm = Vector3.Dot(v, w.Heading(up)) / (2f * Mathf.PI * w.radius) * 60f;
-                w.spin = Mathf.Repeat(w.spin + w.rpm * 6f * dt, 360f);
-            }
         }
 
         /// <summary>After the body moved: grounded wheels lift it back to suspension height (half the travel) and stop its fall.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader: a material is a named colour on a named shader, nothing is drawn.
+// Stand-in for Unity's Material and Shader: a material is a named colour (its shader is not kept), nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -6,19 +6,16 @@ namespace UnityEngine
     public class Material : Object
     {
         [NonSerialized] internal Renderer owner;
-        Shader materialShader;
 
         public Color color { get; set; } = Color.white;
 
         public Material(Shader shader)
         {
             name = "";
-            materialShader = shader;
         }
         public Material(Material source)
         {
             name = source.name;
-            materialShader = source.materialShader;
             color = source.color;
         }
     }

@@ -22,7 +22,6 @@ namespace UnityEngine
                 for (int i = 0; i < slots.Length; i++) Own(i);
                 return (Material[])slots.Clone();
             }
-            set { slots = (Material[])value.Clone(); }
         }
 
         Material Own(int index)
