@@ -28,7 +28,8 @@ namespace Host
             AudioClip[] sfx = new AudioClip[12];
             for (int i = 0; i < sfx.Length; i++) sfx[i] = new AudioClip("sfx" + i, 1f);
             Kit.Set(soundManager, "sfxClips", sfx);
-            Kit.Obj("CharacterManager").AddComponent<CharacterManager>();
+            // The missions the Game scene ships (1-4); after the last one the game goes on to its random missions
+            Kit.Set(Kit.Obj("CharacterManager").AddComponent<CharacterManager>(), "missionsCount", 4);
 
             MainManager main = Kit.Obj("MainManager").AddComponent<MainManager>();
             main.fadeInPrefab = Fade("FadeIn", false);

@@ -120,11 +120,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithAllMissionsDoneTheChosenVehicleStartsARandomMissionWhoseMarkerNeedsThatVehicle()
+        public void AfterTheLastShippedMissionTheChosenVehicleStartsARandomMissionWhoseMarkerNeedsThatVehicle()
         {
             using (GameRun run = new GameRun())
             {
-                Manager.Save("ClearedLevel", 20);
+                Manager.Save("ClearedLevel", 4);
                 Manager.WriteToDisc();
                 run.Start("Game", NewProfile, NameTyped, StartProfile, "700 axis Left Stick Y = 1", "900 axis Left Stick Y = 0", "950 button Button_RndATV",
                     "1300 axis Left Stick Y = 1", "2050 axis Left Stick Y = 0").Until(2100);
