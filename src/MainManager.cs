@@ -444,6 +444,13 @@ public class MainManager : MonoBehaviour
 		MiniMap.Instance._RecalculateAspectRadioForMap();
         _OnLanguageChange();
         _SaveGameOptions();
+
+        // Kept too where OptionsMenu.LoadSettings reads them at the Game scene's start
+        SaveManagerPro.Manager.SaveSettings("ResolutionWidth", gameOptions._currentResolutionWidth);
+        SaveManagerPro.Manager.SaveSettings("ResolutionHeight", gameOptions._currentResolutionHeight);
+        SaveManagerPro.Manager.SaveSettings("Fullscreen", gameOptions._fullScreen == 1);
+        SaveManagerPro.Manager.SaveSettings("QualityLevel", gameOptions._graphicsQuality);
+        SaveManagerPro.Manager.WriteSettingsToDisc();
     }
 
     public void _SetLanguage(int language)

@@ -232,7 +232,8 @@ namespace Host
 
         // ------------------------------------------------------------------ SceneGame and its 3D menu
 
-        /// <summary>A menu button of the grid (8 columns, 9 rows) in front of the menu camera, on layer 9.</summary>
+        /// <summary>A menu button of the grid (8 columns, 9 rows) in front of the menu camera, on layer 9; the camera stands
+        /// far enough back that the whole grid is in view at 5:4 too.</summary>
         static GameObject Button3D(string name, Transform parent, int column, int row, string tag = null)
         {
             GameObject button = Kit.Obj(name, parent, null, tag, 9);
@@ -255,7 +256,7 @@ namespace Host
         static SceneGame Menu(GameObject gameCamera)
         {
             SceneGame game = Kit.Obj("SceneGame").AddComponent<SceneGame>();
-            Kit.Set(game, "mainMenuCamera", Kit.Obj("MainMenuCamera", null, MenuOrigin + new Vector3(0f, 0f, -10f)).AddComponent<Camera>());
+            Kit.Set(game, "mainMenuCamera", Kit.Obj("MainMenuCamera", null, MenuOrigin + new Vector3(0f, 0f, -13f)).AddComponent<Camera>());
             Kit.Set(game, "gameCamera", gameCamera);
             Transform menu = Kit.Obj("MainMenu", null, MenuOrigin).transform;
             menu.gameObject.AddComponent<Animator>();

@@ -52,6 +52,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The3dOptionsPageChoicesAreTheOnesUsedAtTheNextStartAndTheMenuStaysInViewAt4To3()
+        {
+            string data;
+            using (GameRun run = new GameRun())
+            {
+                data = run.DataDir;
+                // The stored quality is High: two clicks go round to Low; three steps down from 1366x768 are 1024x768
+                run.Start("Game", "190 click @Button_Options", "210 click @Button-2", "280 click @Button-2", "350 click @1-Button_Previous",
+                    "380 click @1-Button_Previous", "410 click @1-Button_Previous", "440 click @Btn_APPLY").Until(460);
+                Assert.True(run.Saw("textGraphics = Low") && run.Saw("TextResolution = 1024x768"));
+            }
+            using (GameRun run = new GameRun(data))
+            {
+                run.Start("Game", "190 click @Button_Options", "260 click @Button_Profile", "330 click @ButtonNew_1").Until(30);
+                Assert.Equal(new[] { 1024, 768, 0 }, new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
+                run.Until(340);
+                Assert.True(run.Saw("textGraphics = Low") && run.Saw("ProfileNewName_1 = Type your name"));
+            }
+        }
+
+        [Fact]
         public void HelpCreditsAndLoadPagesPageForwardAndBackInTheMenuLanguage()
         {
             using (GameRun run = new GameRun(null, "STEAM_UI_LANGUAGE=german"))
