@@ -32,6 +32,25 @@ namespace Host
             GamePeople();
             GameVehicles();
             Kit.Set(GameScene.sceneGame, "missionsObjs", new List<GameObject>(GameScene.missions));
+            MenuButtons(GameObject.Find("MenuCanvas").transform, GameScene.sceneGame);
+        }
+
+        /// <summary>
+        /// The menu canvas's buttons: Continue (shown when a save exists, else New Game is selected), New Game, one
+        /// button per shipped mission (SceneGame shows those of the cleared missions) and Quit.
+        /// </summary>
+        static void MenuButtons(Transform canvas, SceneGame game)
+        {
+            EnableContinueButton continueButton = canvas.gameObject.AddComponent<EnableContinueButton>();
+            continueButton.ContinueButton = UIButton("Button_Continue", canvas, game.Button_Continue).gameObject;
+            continueButton.NewGameButton = UIButton("Button_NewGame", canvas, game.Button_NewGame).gameObject;
+            game.MissionButtons = new GameObject[System.Array.IndexOf(GameScene.missions, null)];
+            for (int i = 0; i < game.MissionButtons.Length; i++)
+            {
+                int mission = i + 1;
+                game.MissionButtons[i] = UIButton("Button_Mission_" + mission, canvas, () => game.Button_LoadMission(mission)).gameObject;
+            }
+            UIButton("Button_QuitGame", canvas, game.Button_Quit);
         }
 
         static void GameWorld() { GameWorldParts.Build(); }

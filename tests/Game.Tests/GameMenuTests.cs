@@ -1,5 +1,5 @@
 // The Game scene's 3D menu: profiles typed, saved, listed, loaded and deleted; the options page and Quit; the help,
-// credits and load pages; pause during play.
+// credits and load pages; pause during play; the UI menu's Continue, New Game and mission buttons.
 using System.IO;
 using Host;
 using StandIn;
@@ -48,6 +48,33 @@ namespace Game.Tests
                 Assert.False(Screen.fullScreen);
                 Assert.True(Engine.QuitRequested && run.Saw("quit"));
                 Assert.InRange(Time.frameCount, 555, 565);
+            }
+        }
+
+        [Fact]
+        public void TheUiMenuShowsContinueOnlyWithASaveAndItsButtonsStartTheirMissions()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start("Game").Until(5);
+                Assert.True(GameObject.Find("Button_Continue") == null && run.Saw("selected = Button_NewGame"));
+            }
+            string data;
+            using (GameRun run = new GameRun())
+            {
+                data = run.DataDir;
+                SaveManagerPro.Manager.Save("ClearedLevel", 2);
+                SaveManagerPro.Manager.WriteToDisc();
+                run.Start("Game", "200 button Button_Continue").Until(600);
+                Assert.True(run.Saw("selected = Button_Continue") && run.Saw("StartOrFinish = Mission 3"));
+                Assert.Equal(new[] { true, true, false, false }, System.Array.ConvertAll(GameScene.sceneGame.MissionButtons, b => b.activeSelf));
+            }
+            using (GameRun run = new GameRun(data))
+            {
+                // New Game starts again from mission 1
+                run.Start("Game", "200 button Button_NewGame").Until(600);
+                Assert.True(run.Saw("StartOrFinish = Mission 1"));
+                Assert.Equal(0, (int)SaveManagerPro.Manager.Load("ClearedLevel", 0));
             }
         }
 

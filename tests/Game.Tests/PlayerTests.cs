@@ -14,12 +14,14 @@ namespace Game.Tests
         const string CloseChat = "810 press Button0";
         const string ToTheDoor = "1225 axis Left Stick Y = 1", DoorReached = "1610 axis Left Stick Y = 0";
 
-        /// <summary>Mission 2, started at frame 200 by the menu's mission button, with these input lines.</summary>
+        /// <summary>Mission 2, started at frame 200 by the menu's mission button (a save with two missions cleared shows
+        /// it), with these input lines.</summary>
         static GameRun Mission2(string[] settings, params string[] input)
         {
             GameRun run = new GameRun(null, settings);
-            run.Start("Game", input).Until(200);
-            GameScene.sceneGame.Button_LoadMission(2);
+            SaveManagerPro.Manager.Save("ClearedLevel", 2);
+            SaveManagerPro.Manager.WriteToDisc();
+            run.Start("Game", Lines("200 button Button_Mission_2", input)).Until(200);
             return run;
         }
 
