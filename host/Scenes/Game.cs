@@ -18,8 +18,6 @@ namespace Host
         public static PlayerHUD hud;
         /// <summary>The game camera (tagged MainCamera), the child of CameraManager's rig.</summary>
         public static Camera mainCamera;
-        /// <summary>The ambient people's manager (its serialized livingNpcs list is empty here).</summary>
-        public static NpcLivingManager livingNpcs;
     }
 
     public static partial class Scenes
@@ -74,7 +72,7 @@ namespace Host
         {
             Kit.Obj("Ground", null, new Vector3(-40f, -0.5f, 0f)).AddComponent<BoxCollider>().size = new Vector3(160f, 1f, 240f);
             Kit.Obj("CheatSystem").AddComponent<CheatSystem>();
-            GameScene.livingNpcs = Kit.Obj("NpcLivingManager").AddComponent<NpcLivingManager>();
+            Kit.Obj("NpcLivingManager").AddComponent<NpcLivingManager>(); // its serialized livingNpcs list is empty here
             PlayerHUD hud = GameScene.hud = Hud();
             PlayerController player = GameScene.player = Player(hud);
 
