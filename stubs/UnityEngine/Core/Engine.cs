@@ -124,7 +124,7 @@ namespace StandIn
         }
 
         // ---- scenes ----
-        internal class SceneEntry { public string name; public string path; public Action build; public int index; }
+        internal class SceneEntry { public string name; public string path; public Action build; }
         internal static readonly List<SceneEntry> scenes = new List<SceneEntry>();
         internal static SceneEntry activeScene;
         internal static SceneEntry pendingScene;
@@ -134,7 +134,7 @@ namespace StandIn
         public static void RegisterScene(string name, string path, Action build)
         {
             scenes.RemoveAll(s => s.name == name);
-            scenes.Add(new SceneEntry { name = name, path = path ?? name, build = build, index = scenes.Count });
+            scenes.Add(new SceneEntry { name = name, path = path ?? name, build = build });
         }
         internal static SceneEntry FindScene(string nameOrPath)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
         Vector3 localPos = Vector3.zero;
         Quaternion localRot = Quaternion.identity;
         Vector3 localScl = Vector3.one;
-        public bool hasChanged { get; set; }
 
         internal void CopyFrom(Transform other)
         {
@@ -56,7 +55,6 @@ namespace UnityEngine
             }
             bool nowActive = gameObject.activeInHierarchy;
             if (wasActive != nowActive && !gameObject.IsAssetObject && gameObject.activeSelf) Lifecycle.ActivationChanged(gameObject, nowActive);
-            hasChanged = true;
         }
         static float Div(float a, float b) { return Mathf.Approximately(b, 0f) ? a : a / b; }
 
@@ -91,9 +89,9 @@ namespace UnityEngine
         }
 
         // ---- pose ----
-        public Vector3 localPosition { get { return localPos; } set { localPos = value; hasChanged = true; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value.normalized; hasChanged = true; } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; hasChanged = true; } }
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value.normalized; } }
+        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
         public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 position
