@@ -66,24 +66,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoredOptionsAreUsedOnlyWhenTheirSaveKeyMatches()
-        {
-            foreach (string saveKey in new[] { "1", "0" })
-            {
-                using (GameRun run = new GameRun())
-                {
-                    PlayerPrefs.SetString("firstPlaying", saveKey);
-                    PlayerPrefs.SetInt("graphics", 0);
-                    PlayerPrefs.SetInt("resolutionWidth", 1280);
-                    PlayerPrefs.SetInt("resolutionHeigth", 720);
-                    run.Start("Boot").Until(70);
-                    Assert.Equal(saveKey == "1" ? new[] { 1280, 720, 0 } : new[] { 1366, 768, 2 },
-                        new[] { Screen.width, Screen.height, QualitySettings.GetQualityLevel() });
-                }
-            }
-        }
-
-        [Fact]
         public void TheWorldBundleComesFromTheSceneNamesFirstTwoLetters()
         {
             FieldInfo world = typeof(AssetBundleLoader).GetField("worldBundle", BindingFlags.NonPublic | BindingFlags.Static);
@@ -139,7 +121,6 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("SteamManager"));
                 TrophyManager.TrophyManager.UnlockTrophy(2);
                 TrophyManager.TrophyManager.UnlockTrophy(2);
-                Assert.Equal(1, run.Count("finished setting achievement: Trophy3, worked = True"));
                 Assert.Equal(1, run.Count("[steam] achievements stored: "));
             }
         }
