@@ -633,13 +633,11 @@ namespace Host
             view.Watch("cut-scene chopper", () => "at " + Place(VehicleChopperCutScene.Instance.transform, 5) + ", rope stretcher at " + Place(VehicleChopperRopeStretcher.Instance.transform, 5));
             for (int i = 0; i < 2; i++)
             {
-                int k = i, laps = 0, last = 0;
+                int k = i;
                 view.Watch("NPC car " + (k + 1), () =>
                 {
                     VehicleNpc car = GameObject.FindObjectsOfType<VehicleNpc>()[k];
-                    if (car._aiWpCurrent < last) laps++;
-                    last = car._aiWpCurrent;
-                    return "lap " + laps + (car._sirenCheck_turnTimer > 0f ? ", swerving for a siren" : car._sirenCheck_timerToAvoid > 0f ? ", braking for a siren" : ", driving");
+                    return car._sirenCheck_turnTimer > 0f ? "swerving for a siren" : car._sirenCheck_timerToAvoid > 0f ? "braking for a siren" : "driving";
                 });
             }
             TOD_Sky sky = (TOD_Sky)Kit.Get(game, "skyClimate");

@@ -128,9 +128,11 @@ namespace Game.Tests
             using (GameRun run = Play(3, Mission3, 1600))
             {
                 run.Until(1600);
-                run.InOrder("NPC car 1 = lap 1, driving", "beacons turning, siren on", "swerving for a siren", "braking for a siren");
+                run.InOrder("NPC car 1 = driving", "beacons turning, siren on", "swerving for a siren", "braking for a siren");
+                VehicleNpc car = UnityEngine.Object.FindObjectsOfType<VehicleNpc>()[0];
+                int waypoint = car._aiWpCurrent;
                 run.Until(2300);
-                Assert.True(run.Saw("NPC car 1 = lap 2, driving"));
+                Assert.True(car._aiWpCurrent < waypoint, "the car did not start its road again");
             }
         }
 
