@@ -1696,6 +1696,7 @@ public class VehicleChopper : VehicleBase
         DebugManager.Log(debugTitle + "Player no comando do WINCH está "+value+", e vai descer junto e desliga outro fake player sentado no chopper mesmo estando ON " + Time.time);
 
         _winchWithPlayer.SetActive(false);
+        _winchPlayerHooked.SetActive(value);
     }
 
     public void _Winch_Off()

@@ -391,7 +391,7 @@ namespace Host
                 return root;
             }
 
-            static GameObject Hiker()
+            internal static GameObject Hiker()
             {
                 GameObject hiker = Kit.Prefab("InjuredHiker");
                 hiker.tag = "NPCInjured";

@@ -56,6 +56,7 @@ namespace Host
             Climate(game);
             GameScene.missions[2] = Mission3(vehicles);
             GameScene.missions[3] = Mission4(vehicles);
+            PlayerSpecialTrigger();
             VehicleView(game);
         }
 
@@ -316,7 +317,9 @@ namespace Host
             chopper._winchTeamMates = new[] { WinchFigure("WinchMaria", hook), WinchFigure("WinchKarl", hook), WinchFigure("WinchSepp", hook) };
             chopper._winchWithPlayer = WinchFigure("WinchPlayer", At("DoorSeat", t, 1.4f, 1.2f, 0f).transform);
             chopper._winchPlayerHooked = At("PlayerOnHook", chopper._winchCamTarget, 0f, 0f, 0f);
+            chopper._winchPlayerHooked.SetActive(false);
             chopper._winchNpcsFixed = new GameObject[20];
+            chopper._winchNpcsFixed[2] = Figure("Mission3InjuredOnStretcher", chopper._winchCamTarget, 0f, 0f, 0f);
             chopper._winchNpcsFixed[3] = Figure("Mission4InjuredOnStretcher", chopper._winchCamTarget, 0f, 0f, 0f);
 
             // rear doors, proximity alarm
@@ -501,12 +504,11 @@ namespace Host
                 Step("tracked vehicle to the marker", _MissionActions.reachLocation_byTracked, 5, noATV, noSnowMobile),
                 Step("get out", _MissionActions.vehicle_getOut, 6),
                 Step("Maria drives, get in the back", _MissionActions.vehicleTracked_enterBackSeat1, 7, noATV, noSnowMobile),
-                Step("ride along", _MissionActions.reachLocation_byTracked, 8, stayIn),
-                Step("finish", _MissionActions.FINISH_SUCCESS, -1)
+                Step("ride along", _MissionActions.reachLocation_byTracked, 8, stayIn)
             };
             MissionBehavior mission = Mission(3, "Vehicles", _DayTime.morning, _FogCondition.fog20, _WindCondition.wind20, _ClimateCondition.snow20,
-                new[] { 0f, -3f, 0f }, new[] { 0f, 2.5f, 0f, -3f, 41f, 0f, -1.5f, 51f, 180f, -8f, 60f, 0f, 0f, 0f, 0f, 4.5f, 44f, 0f, -40f, -40f, 0f },
-                vehicles, new[] { TeamMatePrefabs[0] }, steps);
+                new[] { 0f, -3f, 0f }, new[] { 0f, 2.5f, 0f, -3f, 41f, 0f, -1.5f, 51f, 180f, -8f, 60f, 0f, 0f, 0f, 0f, 4.5f, 44f, 0f, 85f, 112f, 0f },
+                vehicles, new[] { TeamMatePrefabs[0], TeamMatePrefabs[1] }, steps);
             Transform t = mission.transform;
             steps[0]._destinyMarker = Spot(t, "MarkerWalk", 0f, 0f, 1f);
             steps[2]._destinyMarker = Spot(t, "MarkerATV", 0f, 0f, 40f);
@@ -523,6 +525,7 @@ namespace Host
             ride._vehiclesAiForceSirens.Add(new MissionStepVehicleAiSiren { _vehicle = _VehicleType.tracked, _sirenON = true });
             ride._actionObject = CutSceneChopper("301a305", 40f);
             ride._chopperWinch.Add(new MissionStepChopperWinch { _vehicle = _VehicleType.choperFake, _useWinch = true });
+            CliffRescue(mission);
             return mission.gameObject;
         }
 
@@ -627,7 +630,8 @@ namespace Host
             {
                 VehicleChopper c = VehicleChopper.Instance;
                 return "side door " + (c._winchDoorOpen ? "open" : "closed") + ", winch " + (c._winchObjGroup.gameObject.activeSelf ? "shown, hook " + Mathf.RoundToInt(c._winchCurrentSize * 9f) + " m down" : "hidden")
-                    + (c._winchTeamMates[0].activeSelf ? ", Maria on the hook" : "") + (c._winchNpcsFixed[3].activeSelf ? ", stretcher on the hook" : "")
+                    + (c._winchTeamMates[0].activeSelf ? ", Maria on the hook" : "") + (System.Array.Exists(c._winchNpcsFixed, f => f != null && f.activeSelf) ? ", stretcher on the hook" : "")
+                    + (c._winchPlayerHooked.activeSelf ? ", the player on the hook" : "")
                     + (((GameObject)Kit.Get(c, "blanketForInjured")).activeSelf ? ", stretcher inside" : "");
             });
             view.Watch("cut-scene chopper", () => "at " + Place(VehicleChopperCutScene.Instance.transform, 5) + ", rope stretcher at " + Place(VehicleChopperRopeStretcher.Instance.transform, 5));

@@ -1,5 +1,6 @@
 // The vehicles as the Game scene runs them: mission 3 (ATV, stretcher cart, snowmobile, tracked vehicle, Maria
-// driving it along waypoints, the cut-scene chopper, NPC cars yielding to sirens, the weather) and mission 4 (the
+// driving it along waypoints, the cut-scene chopper, NPC cars yielding to sirens, the weather, then Karl flying the
+// chopper to the cliff, the winch and the ropes of the climber's rescue) and mission 4 (the
 // chopper and its winch), played from a save whose earlier missions are completed; then the rules they rest on.
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,12 @@ namespace Game.Tests
             "2450 press Button3", "2460 axis Left Stick Y = 1", "2500 axis Left Stick Y = 0", "2560 hold Button0", "2600 release Button0",
             "2620 press Button3", "2650 press Button1", "2760 axis Left Stick X = 1", "2780 axis Left Stick X = 0", "2790 press Button1",
             "2950 press Button3", "2960 axis Left Stick Y = 1", "3360 axis Left Stick Y = 0", "3380 hold Button0", "3420 release Button0",
-            "3440 press Button3", "3460 press Button1", "3650 press Button1"
+            "3440 press Button3", "3460 press Button1", "3650 press Button1",
+            "5400 press Button1", "5480 axis Left Stick X = 1", "5480 axis Left Stick Y = 1", "5630 axis Left Stick X = 0", "5650 axis Left Stick Y = 0",
+            "6600 press Button1", "7900 axis Left Stick Y = 1", "7990 axis Left Stick Y = 0", "8100 axis Left Stick Y = -1", "8800 axis Left Stick Y = 0",
+            "9250 axis Left Stick Y = 1", "9270 axis Left Stick Y = 0", "9400 press Right Shoulder", "9405 press Right Shoulder", "9410 press Right Shoulder",
+            "9415 press Right Shoulder", "9420 press Right Shoulder", "9425 press Right Shoulder", "9440 press Button0",
+            "9850 axis Left Stick Y = 1", "10500 axis Left Stick Y = 0"
         };
 
         static readonly string[] Mission4 =
@@ -107,9 +113,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AiDriving_TrackedFollowsItsPath_CutSceneChopperFliesWithTheRopeStretcher()
+        public void AiDriving_TrackedFollowsItsPath_CutSceneChopperFlies_ThenTheChopperAndTheRopesToTheCliffRescue()
         {
-            using (GameRun run = Play(3, Mission3, 5350))
+            using (GameRun run = Play(3, Mission3, 10700))
             {
                 run.Until(4500);
                 VehicleChopperCutScene chopper = VehicleChopperCutScene.Instance;
@@ -117,8 +123,17 @@ namespace Game.Tests
                 Assert.True(chopper.transform.position.y - VehicleChopperRopeStretcher.Instance.transform.position.y > 8f);
                 run.Until(5350);
                 run.InOrder("Maria drives now", "Ride along to the base.", "tracked lights = headlights on, brake lights off, beacons turning, siren on",
-                    "cut-scene chopper = at (100, 25, 60)", "Mission complete");
+                    "cut-scene chopper = at (100, 25, 60)", "Get out of the tracked vehicle.");
                 Assert.True(Vector3.Distance(VehicleTracked.Instance.transform.position, GameObject.Find("waypoint_206").transform.position) < 6f);
+                // step 18 (the climber's call) lets the player go from the rope; after the item of step 20 he stays on the new rope
+                run.Until(10700);
+                run.InOrder("chopper pilots = DriverKarl", "chopper rear doors = open", "Maria looks = casual", "Karl flies you to the cliff.",
+                    "chopper rear doors = closed", "chopper pilots = DriverMaria DriverKarl", "Maria looks = casual, hidden", "hook 18 m down, the player on the hook",
+                    "Unhook on the ledge", "player special trigger = on", "player rope = on the rope, going down to point 5", "Can you see him?",
+                    "climber cut-scene = waving a flare", "Climber: Over here!", "player rope = off", "player special trigger = off", "climber cut-scene = -",
+                    "hiker = (221, 0, 179), bandaged", "Climb back up", "player rope = on the rope, going up to point 5", "player rope = off",
+                    "stretcher on the hook, the player on the hook", "Mission complete");
+                Assert.False(run.Saw("exception:"));
             }
         }
 
