@@ -1,5 +1,6 @@
 // Scene "Game", the rescues at the end of missions 3 and 4 (blank art): the cliff with its ledge, ropes and the
-// climber of mission 3, the chopper's path to it, the player's special trigger; and what the screen shows of them.
+// climber of mission 3, the chopper's path to it, the player's special trigger; the skier in the gully of mission 4,
+// the vehicles' and the rescue chopper's paths to him; and what the screen shows of them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -53,9 +54,7 @@ namespace Host
         {
             const _PlayerProhibitedActions stayIn = _PlayerProhibitedActions.cannotGetOutOfVehicle;
             Transform t = mission.transform;
-            Transform paths = GameObject.Find("WaypointsX").transform;
-            float[] flight = { 85f, 8f, 125f, 85f, 4f, 134f, 85f, 0.5f, 140f, 85f, 14f, 150f, 95f, 26f, 160f, 100f, 26f, 168f };
-            for (int i = 0; i < 6; i++) At("waypoint_" + (311 + i), paths, Yard.x + flight[i * 3], flight[i * 3 + 1], flight[i * 3 + 2]).tag = "Waypoint";
+            WaypointPath(311, 85f, 8f, 125f, 85f, 4f, 134f, 85f, 0.5f, 140f, 85f, 14f, 150f, 95f, 26f, 160f, 100f, 26f, 168f);
             At("CliffLedge", null, Ledge.x, Ledge.y / 2f, Ledge.z).AddComponent<BoxCollider>().size = new Vector3(10f, Ledge.y, 10f);
 
             Kit.Set(mission, "injuredNpcsAvailable", new[] { People.Hiker() });
@@ -122,6 +121,61 @@ namespace Host
             s[13]._playerOutOfChopperRunning.Add(new MissionStepPlayerOutOfChopper { _putPlayerOut = false });
             s[13]._chopperShowInjuredOnWinch = true;
             RescueView();
+        }
+
+        /// <summary>Waypoints "waypoint_N" under WaypointsX, numbered from the first on, at these places in the yard (x, y, z
+        /// each).</summary>
+        static void WaypointPath(int first, params float[] xyz)
+        {
+            Transform paths = GameObject.Find("WaypointsX").transform;
+            for (int i = 0; i < xyz.Length / 3; i++) At("waypoint_" + (first + i), paths, Yard.x + xyz[i * 3], xyz[i * 3 + 1], xyz[i * 3 + 2]).tag = "Waypoint";
+        }
+
+        /// <summary>
+        /// Mission 4 goes on after the landing at the base: a skier lies in the gully to the north. The player takes his
+        /// gear, hooks the stretcher cart to the snowmobile and rides in it while Karl drives the snowmobile and Maria the
+        /// ATV along their waypoints; he walks to the skier and picks him up while the rescue chopper flies in and lowers
+        /// its rope stretcher; he lays the skier on it and the chopper winches him up.
+        /// </summary>
+        static void GullyRescue(MissionBehavior mission)
+        {
+            const _PlayerProhibitedActions noATV = _PlayerProhibitedActions.cannotUseATV, noSnowMobile = _PlayerProhibitedActions.cannotUseSnowMobile,
+                noTracked = _PlayerProhibitedActions.cannotUseTracked, stayIn = _PlayerProhibitedActions.cannotGetOutOfVehicle;
+            Transform t = mission.transform;
+            WaypointPath(321, -44f, 0f, 60f, -46f, 0f, 72f, -46f, 0f, 84f);
+            WaypointPath(331, -50f, 0f, 60f, -53f, 0f, 72f, -54f, 0f, 82f);
+            WaypointPath(341, -10f, 25f, 130f, -20f, 10f, 91.2f, -47f, 10f, 91.2f);
+            Kit.Set(mission, "injuredNpcsAvailable", new[] { People.Hiker() });
+            Kit.Set(mission, "injuredNpcsStartPositions", new[] { Spot(t, "SkierStart", -45f, 0.3f, 90.5f, 180f) });
+            GameObject rescueChopper = CutSceneChopper("341a343", 90f);
+            rescueChopper.GetComponent<VehicleChopperCutScene>()._teamMateOnWinch = (int)_TeamMateID.teamMate3_Sepp;
+
+            List<MissionStep> steps = mission.missionSteps;
+            int first = steps.Count;
+            steps.AddRange(new[]
+            {
+                Step("hook the snowmobile's cart", _MissionActions.connectStretcherTo_SnowMobile, 11),
+                Step("Karl drives, get in the cart", _MissionActions.vehicleSnowMobile_enterBackSeat1, 12, noATV, noSnowMobile, noTracked),
+                Step("ride to the gully", _MissionActions.reachLocation_bySnowMobile, 13, stayIn),
+                Step("get out of the cart", _MissionActions.vehicle_getOut, 14),
+                Step("walk to the skier", _MissionActions.goTo_simple, 15),
+                Step("pick up the skier", _MissionActions.useItem0, 16),
+                Step("onto the rope stretcher", _MissionActions.putNpc_onChopper, 17),
+                Step("finish", _MissionActions.FINISH_SUCCESS, -1)
+            });
+            MissionStep[] s = steps.GetRange(first, steps.Count - first).ToArray();
+            s[0]._autoEquipGearQUICK = true;
+            s[0]._teamMatesOffVehicles.Add(new MissionStepTeamMateOffVehicle { _teamMate = _TeamMateID.teamMate1_Maria, _exitPosition = Spot(t, "MariaOut", -40f, 1f, 37f) });
+            s[1]._teamMatesAsDrivers.Add(new MissionStepTeamMateAsDriver { _teamMate = _TeamMateID.teamMate2_Karl, _vehicle = _VehicleType.snowMobile, _setDriving = true });
+            s[1]._teamMatesAsDrivers.Add(new MissionStepTeamMateAsDriver { _teamMate = _TeamMateID.teamMate1_Maria, _vehicle = _VehicleType.atv, _setDriving = true });
+            s[2]._vehiclesAiWaypoints.Add(new MissionStepVehicleAiWaypoints { _vehicle = _VehicleType.snowMobile, _waypoints = "321a323" });
+            s[2]._vehiclesAiWaypoints.Add(new MissionStepVehicleAiWaypoints { _vehicle = _VehicleType.atv, _waypoints = "331a333" });
+            s[2]._destinyMarker = Spot(t, "MarkerGully", -46f, 0f, 84f);
+            s[2]._showAcidentScene = true;
+            s[3]._actionObject = rescueChopper;
+            s[3]._chopperWinch.Add(new MissionStepChopperWinch { _vehicle = _VehicleType.choperFake, _useWinch = true });
+            s[4]._destinyMarker = Spot(t, "MarkerSkier", -45f, 0f, 88.5f);
+            s[7]._chopperWinch.Add(new MissionStepChopperWinch { _vehicle = _VehicleType.choperFake, _useWinch = false });
         }
 
         /// <summary>What the screen shows of the rescue: the player on a rope, the climber's call, the chopper's pilots and

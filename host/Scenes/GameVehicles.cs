@@ -357,7 +357,8 @@ namespace Host
         // ---------------------------------------------------------------- cut-scene chopper, NPC cars, waypoints
 
         /// <summary>The chopper of the cut-scenes: flies its waypoint path with a team mate on the winch and the rope
-        /// stretcher hanging from the hook, then removes itself.</summary>
+        /// stretcher (tagged "NPCStretcher", the injured person of mission 3 or 4 on it once laid there) hanging from the
+        /// hook, then removes itself.</summary>
         static GameObject CutSceneChopper(string path, float lifeTime)
         {
             GameObject root = Kit.Prefab("ChopperCutScene");
@@ -380,9 +381,14 @@ namespace Host
             chopper._teamMateOnWinch = 0;
 
             VehicleChopperRopeStretcher stretcher = At("RopeStretcher", t, 1.8f, -4f, 0f).AddComponent<VehicleChopperRopeStretcher>();
+            stretcher.gameObject.tag = "NPCStretcher";
             stretcher.blanketObj = At("Blanket", stretcher.transform, 0f, 0.2f, 0f);
             GameObject[] injured = new GameObject[20];
-            injured[2] = Figure("Mission3Injured", stretcher.transform, 0f, 0.1f, 0f);
+            for (int i = 2; i < 4; i++)
+            {
+                injured[i] = Figure("Mission" + (i + 1) + "Injured", stretcher.transform, 0f, 0.1f, 0f);
+                injured[i].SetActive(false);
+            }
             Kit.Set(stretcher, "missionNpcInjureds", injured);
             return root;
         }
@@ -529,8 +535,9 @@ namespace Host
             return mission.gameObject;
         }
 
-        /// <summary>Mission 4: the chopper to a marker in the air, the winch lowering Maria and raising her with the
-        /// injured climber on the stretcher, then back to the helipad, landing and getting out.</summary>
+        /// <summary>Mission 4: Maria boards the chopper with the player; the chopper to a marker in the air, the winch
+        /// lowering Maria (hidden in the cabin meanwhile) and raising her with the injured climber on the stretcher, then
+        /// back to the base's helipad, landing and getting out; then the skier in the gully (GullyRescue).</summary>
         static GameObject Mission4(GameObject[] vehicles)
         {
             const _PlayerProhibitedActions noATV = _PlayerProhibitedActions.cannotUseATV, noSnowMobile = _PlayerProhibitedActions.cannotUseSnowMobile,
@@ -547,13 +554,16 @@ namespace Host
                 Step("winch off", _MissionActions.vehicleChopper_winchTurnOFF, 7, stayIn),
                 Step("close the side door", _MissionActions.vehicleChopper_closeSideDoor, 8, stayIn),
                 Step("fly back to the helipad", _MissionActions.reachLocation_byChopper, 9),
-                Step("land and get out", _MissionActions.vehicle_getOut, 10),
-                Step("finish", _MissionActions.FINISH_SUCCESS, -1)
+                Step("land and get out", _MissionActions.vehicle_getOut, 10)
             };
             MissionBehavior mission = Mission(4, "Winch", _DayTime.afternoon, _FogCondition.fog40, _WindCondition.wind60, _ClimateCondition.snow60,
-                new[] { -40f, -34f, 0f }, new[] { -60f, -60f, 0f, -60f, -55f, 0f, -66f, -60f, 0f, -66f, -55f, 0f, 0f, 0f, 0f, -74f, -60f, 0f, -37f, -30f, 0f },
-                vehicles, new GameObject[0], steps);
+                new[] { -40f, -34f, 0f }, new[] { -50f, 44f, 0f, -50f, 39f, 0f, -44f, 44f, 0f, -40.5f, 43.5f, 0f, 0f, 0f, 0f, -74f, -60f, 0f, -37f, -30f, 0f },
+                vehicles, new[] { TeamMatePrefabs[0], TeamMatePrefabs[1] }, steps);
             Transform t = mission.transform;
+            Kit.Set(mission, "teamMatesStartPositions", new[] { Spot(t, "MariaStart", -43f, 0f, -34f), Spot(t, "KarlAtBase", -46f, 0f, 47f) });
+            steps[1]._teamMatesToVehicles.Add(new MissionStepTeamMateToVehicle { _teamMate = _TeamMateID.teamMate1_Maria, _vehiclePosition = _VehicleAnimationType.chopperPassenger });
+            steps[5]._teamMatesToHide.Add(new MissionStepTeamMateHide { _teamMate = _TeamMateID.teamMate1_Maria, _hide = true });
+            steps[8]._teamMatesToHide.Add(new MissionStepTeamMateHide { _teamMate = _TeamMateID.teamMate1_Maria, _hide = false });
             steps[0]._destinyMarker = Spot(t, "MarkerWalk", -40f, 0f, -31f);
             steps[2]._destinyMarker = Spot(t, "MarkerRescue", -37f, 15f, 10f);
             steps[2]._setMarkerBig = true;
@@ -565,6 +575,7 @@ namespace Host
             steps[8]._chopperWinch.Add(new MissionStepChopperWinch { _vehicle = _VehicleType.chopper, _useWinch = false });
             steps[9]._destinyMarker = Spot(t, "MarkerHelipad", -37f, 0f, 40f);
             steps[9]._changeDayAspects.Add(new MissionStepDayAspects { _newDayTime = _DayTime.night });
+            GullyRescue(mission);
             return mission.gameObject;
         }
 
@@ -581,15 +592,17 @@ namespace Host
 
         static bool Shown(GameObject[] parts) { return parts[0].activeSelf; }
 
-        /// <summary>What the screen shows of a ground vehicle: engine, speed and place while it runs; steering and wheels;
-        /// lights, siren beacons and sound, horn.</summary>
+        /// <summary>What the screen shows of a ground vehicle: engine, speed and place while it runs, the team mate driving
+        /// it; steering and wheels; lights, siren beacons and sound, horn.</summary>
         static void WatchGroundVehicle(ViewReport view, string name, System.Func<MonoBehaviour> vehicle)
         {
             view.Watch(name, () =>
             {
                 MonoBehaviour v = vehicle();
                 bool engine = (bool)Kit.Get(v, "engineON");
-                return "engine " + OnOff(engine) + (engine ? ", speed " + Mathf.RoundToInt((float)Kit.Get(v, "currentSpeed") / 5f) * 5 + ", at " + Place(v.transform, 5) : ", parked at " + Place(v.transform));
+                GameObject driver = System.Array.Find((GameObject[])Kit.Get(v, "_teamMatesDriving"), d => d.activeSelf);
+                return "engine " + OnOff(engine) + (engine ? ", speed " + Mathf.RoundToInt((float)Kit.Get(v, "currentSpeed") / 5f) * 5 + ", at " + Place(v.transform, 5) : ", parked at " + Place(v.transform))
+                    + (driver != null ? ", " + driver.name.Substring(6) + " driving" : "");
             });
             view.Watch(name + " wheels", () =>
             {
@@ -606,6 +619,12 @@ namespace Host
             });
         }
 
+        /// <summary>A stretcher cart: hooked to its vehicle, or where it stands.</summary>
+        static void WatchCart(ViewReport view, string vehicle, System.Func<MonoBehaviour> cart)
+        {
+            view.Watch(vehicle + " cart", () => (bool)Kit.Get(cart(), "_stretcherIsConnected") ? "hooked to the " + vehicle : "at " + Place(cart().transform));
+        }
+
         /// <summary>The vehicles and the weather as the screen shows them, printed as "view: WHAT = VALUE" on change.</summary>
         static void VehicleView(SceneGame game)
         {
@@ -613,7 +632,8 @@ namespace Host
             WatchGroundVehicle(view, "ATV", () => VehicleATV.Instance);
             WatchGroundVehicle(view, "snowmobile", () => VehicleSnowMobile.Instance);
             WatchGroundVehicle(view, "tracked", () => VehicleTracked.Instance);
-            view.Watch("ATV cart", () => VehicleCart.Instance._stretcherIsConnected ? "hooked to the ATV" : "at " + Place(VehicleCart.Instance.transform));
+            WatchCart(view, "ATV", () => VehicleCart.Instance);
+            WatchCart(view, "snowmobile", () => VehicleCartSnow.Instance);
             view.Watch("tracked tracks", () =>
             {
                 Animator tracks = VehicleTracked.Instance.GetComponent<Animator>();
@@ -634,7 +654,8 @@ namespace Host
                     + (c._winchPlayerHooked.activeSelf ? ", the player on the hook" : "")
                     + (((GameObject)Kit.Get(c, "blanketForInjured")).activeSelf ? ", stretcher inside" : "");
             });
-            view.Watch("cut-scene chopper", () => "at " + Place(VehicleChopperCutScene.Instance.transform, 5) + ", rope stretcher at " + Place(VehicleChopperRopeStretcher.Instance.transform, 5));
+            view.Watch("cut-scene chopper", () => "at " + Place(VehicleChopperCutScene.Instance.transform, 5) + ", rope stretcher at " + Place(VehicleChopperRopeStretcher.Instance.transform, 5)
+                + (System.Array.Exists((GameObject[])Kit.Get(VehicleChopperRopeStretcher.Instance, "missionNpcInjureds"), f => f != null && f.activeSelf) ? ", the injured person on it" : ""));
             for (int i = 0; i < 2; i++)
             {
                 int k = i;

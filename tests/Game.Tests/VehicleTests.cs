@@ -1,7 +1,8 @@
 // The vehicles as the Game scene runs them: mission 3 (ATV, stretcher cart, snowmobile, tracked vehicle, Maria
 // driving it along waypoints, the cut-scene chopper, NPC cars yielding to sirens, the weather, then Karl flying the
-// chopper to the cliff, the winch and the ropes of the climber's rescue) and mission 4 (the
-// chopper and its winch), played from a save whose earlier missions are completed; then the rules they rest on.
+// chopper to the cliff, the winch and the ropes of the climber's rescue) and mission 4 (the chopper and its winch, then
+// the snowmobile's cart, Maria driving the ATV and the rescue chopper's rope stretcher), played from a save whose earlier
+// missions are completed; then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,7 +43,9 @@ namespace Game.Tests
             "2200 press DPad-Down", "2400 press Button3", "2500 axis Left Stick Y = -1", "2800 axis Left Stick Y = 0",
             "2850 axis Left Stick Y = 1", "3150 axis Left Stick Y = 0", "3200 press Button3", "3400 press DPad-Down",
             "3500 axis Right Stick Y = 1", "3530 press Button3", "3640 axis Right Stick Y = 0", "3640 axis Left Stick Y = -1",
-            "4000 press Button3", "4100 press Button1"
+            "4000 press Button3", "4100 press Button1", "4140 axis Left Stick Y = 0", "4250 press DPad-Down", "4460 axis Left Stick Y = -1",
+            "4490 axis Left Stick Y = 0", "4500 press Button1", "5060 press Button1", "5250 axis Left Stick Y = 1", "5400 axis Left Stick Y = 0",
+            "5500 press Button0", "5750 axis Left Stick Y = 1", "5840 axis Left Stick Y = 0", "5900 press Button0"
         };
 
         /// <summary>The Game scene with a save whose missions before this one are completed; a profile is made and started
@@ -90,9 +93,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Chopper_SpinsUpLiftsWinchesAndLands()
+        public void Chopper_SpinsUpLiftsWinchesAndLands_ThenTheSnowMobileCartTheAtvAndTheRopeStretcher()
         {
-            using (GameRun run = Play(4, Mission4, 4400))
+            using (GameRun run = Play(4, Mission4, 6100))
             {
                 run.Until(1620);
                 Transform chopper = VehicleChopper.Instance.transform;
@@ -107,8 +110,20 @@ namespace Game.Tests
                     "side door open", "Switch the winch on.", "Lower Maria", "hook 18 m down, Maria on the hook", "Winch Maria and the stretcher back up.",
                     "hook 0 m down, Maria on the hook, stretcher on the hook", "Switch the winch off.", "Close the side door.", "stretcher inside",
                     "Fly back and land", "weather = night", "You can't land or switch off here", "Switch off the engine and get out.",
-                    "chopper = engine off", "Mission complete");
+                    "chopper = engine off");
                 Assert.True(Vector3.Distance(chopper.position, GameObject.Find("MarkerHelipad").transform.position) < 5f, "not on the helipad");
+
+                // the player hooks the snowmobile's cart and rides in it, Karl and Maria drive along their waypoints; the
+                // skier goes onto the rescue chopper's rope stretcher
+                run.Until(4900);
+                Assert.Same(VehicleCartSnow.Instance.transform, PlayerController.Instance.transform.parent.parent);
+                run.Until(6100);
+                run.InOrder("hook the stretcher cart to the snowmobile", "snowmobile cart = hooked to the snowmobile", "get in the cart",
+                    "Karl driving", "Ride along to the gully", "ATV = engine on, speed 80", "Maria driving", "Get out of the cart.", "Pick the skier up.",
+                    "held at CarryPoint", "Carry him to the rope stretcher", "rope stretcher at (75, 0, 95), the injured person on it", "hiker = gone", "Mission complete");
+                Assert.Same(VehicleSnowMobile.Instance.GetComponent<Rigidbody>(), VehicleCartSnow.Instance.jointToConnect.connectedBody);
+                Assert.True(Vector3.Distance(VehicleATV.Instance.transform.position, GameObject.Find("waypoint_333").transform.position) < 6f);
+                Assert.False(run.Saw("exception:"));
             }
         }
 
