@@ -293,7 +293,7 @@ namespace TrophyManagerAddons
 
             if (TrophyName == "Trophy20")
             {
-                ID = 0;
+                ID = 19;
             }
 
             if (ID >= 0 && ID < Achievements.Count)
