@@ -20,6 +20,7 @@ public class BACKhide : MonoBehaviour
 
     void getCLIFSintoLIST() 
     {
+    cliffs.RemoveAll(cliff => cliff == null);
     var CliffObjects = GameObject.FindGameObjectsWithTag("cliff");
  
         foreach (var cliffsObject in CliffObjects)
