@@ -15,7 +15,7 @@ public class RotateGameObject : MonoBehaviour
     {
         if (local)
         {
-            transform.RotateAroundLocal(transform.up, Time.fixedDeltaTime * rot_speed_x);
+            transform.Rotate(Time.fixedDeltaTime * new Vector3(rot_speed_x, rot_speed_y, rot_speed_z), Space.Self);
             return;
         }
 
