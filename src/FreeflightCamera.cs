@@ -30,14 +30,14 @@ public class FreeflightCamera : MonoBehaviour
 
         if (forward != 0f)
         {
-            float speed = InputManager.player.GetButtonDown("Button3") ? speedFast : speedNormal;
+            float speed = InputManager.player.GetButton("Button3") ? speedFast : speedNormal;
             Vector3 trans = new Vector3(0f, 0f, forward * speed * Time.deltaTime);
             gameObject.transform.localPosition += gameObject.transform.localRotation * trans;
         }
 
         if (sideways != 0f)
         {
-            float speed = InputManager.player.GetButtonDown("Button3") ? speedFast : speedNormal;
+            float speed = InputManager.player.GetButton("Button3") ? speedFast : speedNormal;
             Vector3 trans = new Vector3(sideways * speed * Time.deltaTime, 0f, 0f);
             gameObject.transform.localPosition += gameObject.transform.localRotation * trans;
         }

@@ -76,15 +76,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFreeflightCameraMovesWithTheLeftStickFastOnTheFrameOfButton3AndTurnsWithTheMouseOnlyWhileTheRightButtonIsHeld()
+        public void TheFreeflightCameraMovesWithTheLeftStickFastWhileButton3IsHeldAndTurnsWithTheMouseOnlyWhileTheRightButtonIsHeld()
         {
             Transform cam = null;
             using (GameRun run = Scene(() => cam = Kit.Obj("FreeflightCamera").AddComponent<FreeflightCamera>().transform,
-                "1 axis Left Stick Y = 1", "31 press Button3", "32 axis Left Stick Y = 0", "32 axis Left Stick X = -1", "44 axis Left Stick X = 0",
+                "1 axis Left Stick Y = 1", "31 hold Button3", "32 axis Left Stick Y = 0", "32 axis Left Stick X = -1", "38 release Button3", "44 axis Left Stick X = 0",
                 "50 mouseaxis Mouse X = 9", "60 keydown Mouse1", "60 mouseaxis Mouse X = 9", "61 mouseaxis Mouse Y = 40"))
             {
                 run.Until(50);
-                Assert.Equal(-2f, cam.position.x, 3);
+                Assert.Equal(-6f, cam.position.x, 3);
                 Assert.Equal(5f + 50f / 60f, cam.position.z, 3);
                 Assert.Equal(0f, cam.eulerAngles.y, 3);
                 run.Until(60);
