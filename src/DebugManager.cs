@@ -35,14 +35,14 @@ public class DebugManager : MonoBehaviour
 	{
 		if ( Enabled )
 		{
-			Debug.Log( Message );
+			Debug.LogError( Message );
 		}
 	}
 	public static void LogError( object Message, Object Context )
 	{
 		if ( Enabled )
 		{
-			Debug.Log( Message, Context );
+			Debug.LogError( Message, Context );
 		}
 	}
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Engine.Print("warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Engine.Print("error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception)
         {
             string where = exception.StackTrace == null ? "" : exception.StackTrace.Split('\n')[0].Trim();
