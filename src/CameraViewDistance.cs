@@ -22,6 +22,7 @@ public class CameraViewDistance : MonoBehaviour
     private void OnEnable()
     {
         instance = this;
+        postprocesslayer = null;
         SetViewDistance();
         SetCameraAntialiasingLevel(OptionsMenu.GetAntiAliasingLevel());
 
@@ -45,7 +46,7 @@ public class CameraViewDistance : MonoBehaviour
         }
 
 
-        // Looked up once, then reused from the static field.
+        // Looked up once per enabled camera, then reused from the static field.
         if (postprocesslayer == null)
         {
             postprocesslayer = instance.gameObject.GetComponent<PostProcessLayer>();
