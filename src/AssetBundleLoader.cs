@@ -134,7 +134,7 @@ public class AssetBundleLoader : MonoBehaviour
 
 
 
-            UnityEngine.Debug.Log("LoadTime: " + Stopwatch.GetTimestamp());
+            UnityEngine.Debug.Log("LoadTime: " + watch.ElapsedMilliseconds + " ms");
 
 
 
