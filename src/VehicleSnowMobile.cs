@@ -607,9 +607,9 @@ public class VehicleSnowMobile : VehicleBase {
 
         // no control / engine is off / on hand break
         if (!canMove || !engineON || InputManager.Instance._break && !_aiActivated) {
-            // Torque is cleared only when positive. The early return leaves currentSpeed at 0,
+            // Torque is cleared in either direction. The early return leaves currentSpeed at 0,
             // which the marker trigger and particle code rely on.
-            if (frontWheels[0].motorTorque > 0) {
+            if (frontWheels[0].motorTorque != 0) {
                 for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
                     frontWheels[Whl].motorTorque = 0;
                 }

@@ -463,7 +463,7 @@ public class VehicleTracked : VehicleBase {
 
         if (!canMove || !engineON || (InputManager.Instance._break && !_aiActivated))
         {
-            if (frontWheels[0].motorTorque > 0f)
+            if (frontWheels[0].motorTorque != 0f)
             {
                 for (int i = 0; i < frontWheels.Length; i++)
                 {

@@ -219,6 +219,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SnowMobileAndTracked_StopOnTheBrakeAfterReversing()
+        {
+            // reversing, then the brake with the stick let go
+            foreach ((int start, Func<MonoBehaviour> vehicle, string[] more) in new (int, Func<MonoBehaviour>, string[])[] {
+                (2450, () => VehicleSnowMobile.Instance, new[] { "2460 axis Left Stick Y = -1", "2560 axis Left Stick Y = 0", "2560 hold Button0" }),
+                (2950, () => VehicleTracked.Instance, new[] { "2960 axis Left Stick Y = -1", "3060 axis Left Stick Y = 0", "3060 hold Button0" }) })
+            {
+                using (GameRun run = Play(3, Mission3.Where(l => int.Parse(l.Split(' ')[0]) <= start).Concat(more), start + 300))
+                {
+                    run.Until(start + 250);
+                    Vector3 braked = vehicle().transform.position;
+                    run.Until(start + 300);
+                    Assert.True(Vector3.Distance(braked, vehicle().transform.position) < 0.1f, vehicle().name + " still reversing on the brake");
+                }
+            }
+        }
+
+        [Fact]
         public void Chopper_CeilingAndLandingHeight()
         {
             string[] input = Mission4.Take(8).Concat(new[] { "2980 axis Left Stick Y = 0", "2990 press Button3", "3005 press Button3", "3105 press Button3" }).ToArray();
