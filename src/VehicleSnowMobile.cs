@@ -94,8 +94,8 @@ public class VehicleSnowMobile : VehicleBase {
     /// </summary>
     private float currentTurning;
     /// <summary>
-    /// Velocity magnitude times 4, not m/s. It is forced to 0 whenever the engine is off, control
-    /// is blocked or the handbrake is held.
+    /// Velocity magnitude times 4, not m/s. It is forced to 0 whenever the engine is off or control
+    /// is blocked.
     /// </summary>
     public float currentSpeed;
     /// <summary>
@@ -607,14 +607,15 @@ public class VehicleSnowMobile : VehicleBase {
 
         // no control / engine is off / on hand break
         if (!canMove || !engineON || InputManager.Instance._break && !_aiActivated) {
-            // Torque is cleared in either direction. The early return leaves currentSpeed at 0,
-            // which the marker trigger and particle code rely on.
+            // Torque is cleared in either direction. On the hand brake currentSpeed keeps
+            // measuring the body, so the switch-off and marker speed checks still hold; with
+            // no control or the engine off it reads 0.
             if (frontWheels[0].motorTorque != 0) {
                 for (int Whl = 0; Whl < frontWheels.Length; Whl++) {
                     frontWheels[Whl].motorTorque = 0;
                 }
             }
-            currentSpeed = 0;
+            currentSpeed = canMove && engineON ? GetComponent<Rigidbody>().velocity.magnitude * 4 : 0;
 
             return;
         } else { // engine working and hand brake off

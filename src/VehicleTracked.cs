@@ -471,7 +471,7 @@ public class VehicleTracked : VehicleBase {
                 }
             }
 
-            currentSpeed = 0f;
+            currentSpeed = canMove && engineON ? GetComponent<Rigidbody>().velocity.magnitude * 4f : 0f;
         }
         else
         {

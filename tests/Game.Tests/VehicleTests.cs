@@ -221,9 +221,9 @@ namespace Game.Tests
         [Fact]
         public void SnowMobileAndTracked_StopOnTheBrakeAfterReversing()
         {
-            // reversing, then the brake with the stick let go
+            // reversing, then the brake with the stick let go; the snowmobile, still too fast, keeps its engine on at the switch
             foreach ((int start, Func<MonoBehaviour> vehicle, string[] more) in new (int, Func<MonoBehaviour>, string[])[] {
-                (2450, () => VehicleSnowMobile.Instance, new[] { "2460 axis Left Stick Y = -1", "2560 axis Left Stick Y = 0", "2560 hold Button0" }),
+                (2450, () => VehicleSnowMobile.Instance, new[] { "2460 axis Left Stick Y = -1", "2560 axis Left Stick Y = 0", "2560 hold Button0", "2562 press Button3" }),
                 (2950, () => VehicleTracked.Instance, new[] { "2960 axis Left Stick Y = -1", "3060 axis Left Stick Y = 0", "3060 hold Button0" }) })
             {
                 using (GameRun run = Play(3, Mission3.Where(l => int.Parse(l.Split(' ')[0]) <= start).Concat(more), start + 300))
@@ -232,6 +232,7 @@ namespace Game.Tests
                     Vector3 braked = vehicle().transform.position;
                     run.Until(start + 300);
                     Assert.True(Vector3.Distance(braked, vehicle().transform.position) < 0.1f, vehicle().name + " still reversing on the brake");
+                    Assert.True(start != 2450 || VehicleSnowMobile.Instance.engineON, "switched off at speed");
                 }
             }
         }
