@@ -700,13 +700,12 @@ public class VehicleSnowMobile : VehicleBase {
         if (engineON) {
             // snow will appear from speed 20
             if (currentSpeed > maxSpeed / 4) {
-                // The flag is set here, but the toggle below is called with false.
                 _ambienceParticlesON = true;
             } else {
                 _ambienceParticlesON = false;
             }
             // engage particles
-            _Particles_SnowToogle(false);
+            _Particles_SnowToogle(_ambienceParticlesON);
         }
     }
 
