@@ -945,6 +945,7 @@ public class VehicleSnowMobile : VehicleBase {
 
         // signal value
         sirenSound = value;
+        _CheckSiren_Sound_ForMission();
     }
 
     /// <summary>

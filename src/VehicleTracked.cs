@@ -657,6 +657,7 @@ public class VehicleTracked : VehicleBase {
         }
 
         sirenSound = value;
+        _CheckSiren_Sound_ForMission();
     }
 
 
