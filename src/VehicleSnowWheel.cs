@@ -20,8 +20,8 @@ public class VehicleSnowWheel : MonoBehaviour {
     private float rotationValue;
     void Awake()
     {
-       
-       
+        updatedPosition = new Vector3[wheelColliders.Length];
+        updatedRotation = new Quaternion[wheelColliders.Length];
     }
 
     void Update()
