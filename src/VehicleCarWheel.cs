@@ -19,12 +19,15 @@ public class VehicleCarWheel : MonoBehaviour
 
 	private Quaternion[] updatedRotation = new Quaternion[4];
 
-	private float rotationValue;
+	private float[] rotationValue = new float[4];
 
 	public float minRotation = 1f;
 
 	private void Awake()
 	{
+		updatedPosition = new Vector3[wheelColliders.Length];
+		updatedRotation = new Quaternion[wheelColliders.Length];
+		rotationValue = new float[wheelColliders.Length];
 	}
 
 	private void Update()
@@ -66,13 +69,13 @@ public class VehicleCarWheel : MonoBehaviour
 			}
 			if (isFrontWheel[i])
 			{
-				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue, num, 0f);
+				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue[i], num, 0f);
 			}
 			else
 			{
-				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue, 0f, 0f);
+				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue[i], 0f, 0f);
 			}
-			rotationValue += SmoothRotation(wheelColliders[i].rpm) * Time.smoothDeltaTime;
+			rotationValue[i] += SmoothRotation(wheelColliders[i].rpm) * Time.smoothDeltaTime;
 			wheelGraphics[i].rotation = updatedRotation[i];
 		}
 	}
