@@ -1139,13 +1139,14 @@ public class VehicleSnowMobile : VehicleBase {
     public void _AutoGetOutOfVehicle() {
         // get player out of car
         if ( canMove) {
-            // _EngineTurnOff refuses above minSpeedToExit, but the get-out below is scheduled
-            // either way.
+            // _EngineTurnOff refuses above minSpeedToExit, and then the player stays on.
             _EngineTurnOff();
 
             // The 1 s delay lets the engine-off state apply before PlayerController removes the
             // player.
-            Invoke("_MakePlayerGetOut", 1f);
+            if (!engineON) {
+                Invoke("_MakePlayerGetOut", 1f);
+            }
         }
     }
     private void _MakePlayerGetOut() {

@@ -743,7 +743,8 @@ public class VehicleTracked : VehicleBase {
         {
             _EngineTurnOff();
 
-            Invoke("_MakePlayerGetOut", 1f);
+            if (!engineON)
+                Invoke("_MakePlayerGetOut", 1f);
         }
     }
     void _MakePlayerGetOut()
