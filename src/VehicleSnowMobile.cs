@@ -173,8 +173,7 @@ public class VehicleSnowMobile : VehicleBase {
     /// </summary>
     [SerializeField] private float _aiMaxAcelerateForce = 0.7f;
     /// <summary>
-    /// Compared against the AI turn input. That input is at most _aiTurnSpeed in size, so the
-    /// slowdown only happens when _aiTurnSpeed is above this value.
+    /// Steer angle in degrees (turn input times currentTurning) above which the AI slows down.
     /// </summary>
     [SerializeField] private float _aiTurnWheelControl = 10f;
     public List<Transform> _aiWaypointsList;
@@ -1178,16 +1177,16 @@ public class VehicleSnowMobile : VehicleBase {
                 // affects steering.
                 Vector3 relativePos = transform.InverseTransformPoint(new Vector3(_aiWaypointsList[_aiWpCurrent].position.x, transform.position.y, _aiWaypointsList[_aiWpCurrent].position.z));
                 // x / magnitude is the sine of the bearing: a waypoint 90 degrees to the right
-                // gives 1, and straight ahead gives 0. Multiplied by _aiTurnSpeed 3 this gives
-                // -3..3, which then scales currentTurning.
-                inputWheelTurn = (relativePos.x / relativePos.magnitude) * _aiTurnSpeed;
+                // gives 1, and straight ahead gives 0. Multiplied by _aiTurnSpeed 3 and kept to
+                // -1..1 like the stick, it then scales currentTurning.
+                inputWheelTurn = Mathf.Clamp((relativePos.x / relativePos.magnitude) * _aiTurnSpeed, -1f, 1f);
             }
 
             if (_aiCanFollowWaypoints) {
                 GetComponent<Rigidbody>().isKinematic = false;
 
                 // acceleration turn control
-                if (Mathf.Abs(inputWheelTurn) > _aiTurnWheelControl) {
+                if (Mathf.Abs(inputWheelTurn * currentTurning) > _aiTurnWheelControl) {
                     // Sharp turns get two thirds of the normal throttle.
                     inputAcellerate = _aiMaxAcelerateForce / 1.5f;
                 } else {

@@ -773,13 +773,13 @@ public class VehicleTracked : VehicleBase {
             if (_aiWaypointsList.Count > 0)
             {
                 Vector3 wayPointLocalPos = transform.InverseTransformPoint(new Vector3(_aiWaypointsList[_aiWpCurrent].position.x, transform.position.y, _aiWaypointsList[_aiWpCurrent].position.z));
-                float _angleToTurn = wayPointLocalPos.x / wayPointLocalPos.magnitude * _aiTurnSpeed;
+                float _angleToTurn = Mathf.Clamp(wayPointLocalPos.x / wayPointLocalPos.magnitude * _aiTurnSpeed, -1f, 1f);
                 inputWheelTurn = _angleToTurn;
             }
 
             if (_aiCanFollowWaypoints)
             {
-                if (Mathf.Abs(inputWheelTurn) > _aiTurnWheelControl)
+                if (Mathf.Abs(inputWheelTurn * currentTurning) > _aiTurnWheelControl)
                 {
                     inputAcellerate = _aiMaxAcelerateForce/2f;
                 }
