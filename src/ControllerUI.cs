@@ -37,15 +37,18 @@ private void OnEnable()
 {
     Debug.Log("Input found: " + ControllerChecks.GetControllerName(0));
     Selection = 1;
-    StartCoroutine(UpdateInput());
+    updateInputRoutine = UpdateInput();
+    StartCoroutine(updateInputRoutine);
     UpdateSelection();
 }
 
 private void OnDisable()
 {
     Selection = 1;
-    StopCoroutine(UpdateInput());
+    StopCoroutine(updateInputRoutine);
 }
+
+private IEnumerator updateInputRoutine;
 
 private bool UpdateInputRunning = false;
 private IEnumerator UpdateInput()
