@@ -23,6 +23,7 @@ public class ControllerRefocus : MonoBehaviour
     [SerializeField] List<GameObject> selectOrder = new List<GameObject>();
 
     Vector3 lastSavedMousePosition;
+    IEnumerator mouseDetection;
 
 
     [Space]
@@ -32,7 +33,8 @@ public class ControllerRefocus : MonoBehaviour
     void OnEnable()
     {
         StartCoroutine(SetCursor(true));
-        StartCoroutine(DetectLastMousePosition());
+        mouseDetection = DetectLastMousePosition();
+        StartCoroutine(mouseDetection);
 
         // Added in array order on every enable, so the last InitButtonOrder entry becomes the
         // first refocus target.
@@ -46,7 +48,7 @@ public class ControllerRefocus : MonoBehaviour
     void OnDisable()
     {
         Cursor.visible = false;
-        StopCoroutine(DetectLastMousePosition());
+        StopCoroutine(mouseDetection);
     }
 
     IEnumerator SetCursor(bool visible)
@@ -84,7 +86,7 @@ public class ControllerRefocus : MonoBehaviour
             // the selection stays unchanged.
             for (int i = selectOrder.Count - 1; i >= 0; i--)
             {
-                if (selectOrder[i].activeInHierarchy)
+                if (selectOrder[i] != null && selectOrder[i].activeInHierarchy)
                 {
                     EventSystem.current.SetSelectedGameObject(selectOrder[i]);
                     break;
