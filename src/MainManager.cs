@@ -405,7 +405,9 @@ public class MainManager : MonoBehaviour
             }
         }
 
-        MiniMap.Instance._RecalculateAspectRadioForMap();
+        if (MiniMap.Instance != null) {
+            MiniMap.Instance._RecalculateAspectRadioForMap();
+        }
 
         _SaveGameOptions();
 
@@ -441,7 +443,9 @@ public class MainManager : MonoBehaviour
             Screen.SetResolution(gameOptions._currentResolutionWidth, gameOptions._currentResolutionHeight, true);
         }
 		
-		MiniMap.Instance._RecalculateAspectRadioForMap();
+        if (MiniMap.Instance != null) {
+            MiniMap.Instance._RecalculateAspectRadioForMap();
+        }
         _OnLanguageChange();
         _SaveGameOptions();
 
