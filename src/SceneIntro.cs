@@ -93,7 +93,7 @@ public class SceneIntro : MonoBehaviour
 
         if (_changeScene)
         {
-            AsyncOperation async = ProjectSceneManager.LoadLevel("Game");
+            AsyncOperation async = ProjectSceneManager.LoadLevel(nextScene);
             if (loadingtext.instance != null)
             {
                 loadingtext.instance.asyncLoadProcess = async;
