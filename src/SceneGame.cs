@@ -674,6 +674,7 @@ public class SceneGame : MonoBehaviour {
 	
 	private void _Game_Start() {
 		if(animationControllerMainMenu.isPlaying()) {
+			Invoke("_Game_Start", 0.1f);
 			return;
 		}
 
@@ -698,12 +699,12 @@ public class SceneGame : MonoBehaviour {
 	}
 	
 	public void Button_NewGame() {
-        SaveManagerPro.Manager.Save("ClearedLevel", 0);
-        SaveManagerPro.Manager.WriteToDisc();
-
         if (animationControllerMainMenu.isPlaying()) {
             return;
         }
+
+        SaveManagerPro.Manager.Save("ClearedLevel", 0);
+        SaveManagerPro.Manager.WriteToDisc();
 
         _Game_PrepareToStart_LOADGAME(iProfile);
     }
