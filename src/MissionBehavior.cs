@@ -200,6 +200,9 @@ public class MissionBehavior : MonoBehaviour
         // PARA EVITAR REPETICAO QUANDO MANDA CHAMAR DE NOVO
         if (missionData._completed) return;
 
+        // A step advance is already queued: a repeated event must not advance a second step
+        if (IsInvoking("_GoToNextStep")) return;
+
         // Caso a acao seja a mesma que o current mission step esta esperando, inicia nova acao da missao
         if (missionSteps[currentStep]._actionNeeded == action)
         {

@@ -128,6 +128,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Chopper_ASecondPressOfTheWinchSwitchSkipsNoStep()
+        {
+            using (GameRun run = Play(4, Mission4.Append("2405 press Button3"), 2500))
+            {
+                run.Until(2500);
+                Assert.Equal(5, MissionBehavior.Instance._currentStep);
+                run.InOrder("Switch the winch on.", "Lower Maria");
+            }
+        }
+
+        [Fact]
         public void AiDriving_TrackedFollowsItsPath_CutSceneChopperFlies_ThenTheChopperAndTheRopesToTheCliffRescue()
         {
             using (GameRun run = Play(3, Mission3, 10700))

@@ -294,6 +294,10 @@ namespace StandIn
         {
             entries.RemoveAll(e => ReferenceEquals(e.target, b) && (method == null || e.method == method));
         }
+        internal static bool Pending(MonoBehaviour b, string method)
+        {
+            return entries.Exists(e => ReferenceEquals(e.target, b) && e.method == method);
+        }
         internal static void Clear() { entries.Clear(); }
 
         internal static void Run()
