@@ -1841,7 +1841,7 @@ public class PlayerController : MonoBehaviour
                 if (vehicleInteraction._vehicleType == _VehicleType.atv)
                 {
                   //BLOQUEAR CASO JOGADOR PUDESSE ACESSAR QUAD ENTAO
-                  can2 = true;
+                  can2 = can;
                   if (MissionBehavior.Instance != null)
                   {
                     for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
@@ -1871,7 +1871,7 @@ public class PlayerController : MonoBehaviour
                 else if (vehicleInteraction._vehicleType == _VehicleType.snowMobile)
                 {
                   //BLOQUEAR CASO JOGADOR PUDESSE ACESSAR QUAD ENTAO
-                  can2 = true;
+                  can2 = can;
                   if (MissionBehavior.Instance != null)
                   {
                     for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
@@ -1971,7 +1971,7 @@ public class PlayerController : MonoBehaviour
                         _Vehicle_Tracked_EnterAsPassenger();
                         return;
                       }
-                      else if (!VehicleTracked.Instance._hasDriver)
+                      else if (can && !VehicleTracked.Instance._hasDriver)
                       {
                         vehicleSeatPosition = vehicleInteraction._playerDriverPosition;
                         exitPosition = vehicleInteraction._exitPosition;

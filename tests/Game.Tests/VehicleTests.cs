@@ -139,6 +139,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithoutTheRescueGear_ThePlayerDoesNotDriveTheTrackedVehicle()
+        {
+            // mission 4 starts without the gear; the player runs to the tracked vehicle instead of the chopper
+            string[] input = Mission4.Take(3).Concat(new[] { "700 press Button3", "700 axis Left Stick X = -1", "700 axis Left Stick Y = -1",
+                "998 axis Left Stick Y = 0", "1055 axis Left Stick X = 0", "1060 press Button1" }).ToArray();
+            using (GameRun run = Play(4, input, 1100))
+            {
+                run.Until(1100);
+                Assert.False(CharacterManager.Instance._isCharacterGearEquipped);
+                Assert.True(Vector3.Distance(PlayerController.Instance.transform.position, VehicleTracked.Instance.transform.position) < 4f);
+                Assert.Equal(_CharacterAction.onFoot, PlayerController.Instance._playerAction);
+            }
+        }
+
+        [Fact]
         public void AiDriving_TrackedFollowsItsPath_CutSceneChopperFlies_ThenTheChopperAndTheRopesToTheCliffRescue()
         {
             using (GameRun run = Play(3, Mission3, 10700))
