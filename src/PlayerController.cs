@@ -1726,7 +1726,7 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance)
             {
               bool canInteract = true;
-              if (tempDist <= distance)
+              if (MissionBehavior.Instance != null)
               {
                 for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                 {
@@ -1750,7 +1750,7 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance + 1f)
             {
               bool canInteract = true;
-              for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
               {
                 if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseTracked)
                 {
@@ -1771,7 +1771,7 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance + 1f)
             {
               bool canInteract = true;
-              for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
               {
                 if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseChopper)
                 {
@@ -1792,7 +1792,7 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance)
             {
               bool canInteract = true;
-              for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
               {
                 if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_ATV)
                 {
@@ -1813,7 +1813,7 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance)
             {
               bool canInteract = true;
-              for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
               {
                 if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_SnowMobile)
                 {
