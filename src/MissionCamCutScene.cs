@@ -282,7 +282,7 @@ public class MissionCamCutScene : MonoBehaviour
     {
         if (_forceCamToCutSceneWhenFinish == true)
         {
-            CameraManager.Instance._SetCamForCutScenes(_objsToFollow[_objsToFollow.Length - 1]);
+            CameraManager.Instance._SetCamForCutScenes(_objsToFollow.Length > 0 ? _objsToFollow[_objsToFollow.Length - 1] : _currentTarget);
         }
 
         Destroy(gameObject);

@@ -185,6 +185,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACutSceneCameraOnATeamMatesFaceEndsThereAndTheBriefingCloses()
+        {
+            using (GameRun run = Mission2(CloseChat))
+            {
+                MissionStep briefing = GameScene.missions[1].GetComponent<MissionBehavior>().missionSteps[0];
+                MissionCamCutScene cut = briefing._camMissionCutScene.GetComponent<MissionCamCutScene>();
+                cut._objsToFollow = new Transform[0];
+                cut._lookToTeamMateFace = true;
+                cut._targetCharacter = _TeamMateID.teamMate2_Karl;
+                cut._forceCamToCutSceneWhenFinish = true;
+                run.Until(780);
+                Transform face = MissionBehavior.Instance.teamMatesInMission[1].GetComponent<NpcTeamMateController>()._lockCamPosition;
+                Assert.True(MissionCamCutScene.Instance == null);
+                Assert.InRange(Vector3.Distance(CameraManager.Instance.transform.position, face.position), 0f, 0.5f);
+                run.Until(830);
+                Assert.True(MissionChat.Instance == null);
+                Assert.False(run.Saw("exception:"));
+            }
+        }
+
+        [Fact]
         public void FacingTheHutDoorTheWalkingPlayerOpensItAwayFromHim()
         {
             using (GameRun run = Mission2(CloseChat, ToTheDoor, DoorReached))
