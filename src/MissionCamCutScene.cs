@@ -190,6 +190,7 @@ public class MissionCamCutScene : MonoBehaviour
             {
                 //O ALVO pra cam nao existe, destroi
                 Destroy(gameObject);
+                return;
             }
             else if (_targetCharacter == _TeamMateID.fakePlayerForCutScene)
             {
