@@ -54,7 +54,7 @@ public class MissionChat : MonoBehaviour
             DialogText = DialogContent.GetComponentInChildren<Text>();
         }
 
-        if (instance != null)
+        if (instance != null && instance != this)
         {
             Destroy(gameObject);
             return;
