@@ -218,6 +218,7 @@ public class MissionChat : MonoBehaviour
             {
                 _autoFinishTimer = 0;
                 _FinishChat();
+                return;
             }
         }
 
