@@ -1649,7 +1649,7 @@ public class MissionBehavior : MonoBehaviour
         {
             while (true)
             {
-                if (FadeScene.Instance._isHalfWayToFinish || FadeScene.Instance == null)
+                if (FadeScene.Instance == null || FadeScene.Instance._isHalfWayToFinish)
                 { break; }
                 else { yield return new WaitForFixedUpdate(); }
             }
