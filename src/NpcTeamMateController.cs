@@ -204,11 +204,9 @@ public class NpcTeamMateController : MonoBehaviour {
                 dir = _lookSpecificTarget.position - transform.position;
 
                 dir.y = 0;
-                if ( dir.magnitude < 0.1f ) {
-                    return;
+                if ( dir.magnitude >= 0.1f ) {
+                    transform.rotation = Quaternion.Slerp( transform.rotation, Quaternion.LookRotation(dir), rotateSpeed * Time.deltaTime );
                 }
-
-                transform.rotation = Quaternion.Slerp( transform.rotation, Quaternion.LookRotation(dir), rotateSpeed * Time.deltaTime );
             }
             lookTargetTimer -= Time.deltaTime;
             if ( lookTargetTimer <=0 ) {
