@@ -2134,7 +2134,7 @@ public class PlayerController : MonoBehaviour
                     {
                       if (VehicleCart.Instance._stretcherIsConnected)
                       {
-                        if (MissionBehavior.Instance == null && !VehicleATV.Instance._hasDriver)
+                        if (!VehicleATV.Instance._hasDriver)
                         {
                           VehicleATV.Instance._DisconnectingCart();
                           _FreezeCharacterForSeconds(MainManager.Instance._fadeTimer + 1);
@@ -2172,7 +2172,7 @@ public class PlayerController : MonoBehaviour
                     {
                       if (VehicleCartSnow.Instance._stretcherIsConnected)
                       {
-                        if (MissionBehavior.Instance == null && !VehicleSnowMobile.Instance._hasDriver)
+                        if (!VehicleSnowMobile.Instance._hasDriver)
                         {
                           VehicleSnowMobile.Instance._DisconnectingCart();
                           _FreezeCharacterForSeconds(MainManager.Instance._fadeTimer + 1);
