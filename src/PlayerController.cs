@@ -873,7 +873,7 @@ public class PlayerController : MonoBehaviour
         DebugManager.Log(debugTitle + "USOU item 3 " + Time.time);
         _SetCamForUsingItem();
         lastActionRelatedToItem = _MissionActions.useItem3;
-        Invoke("_Item_CheckMission", _radioUseTimer - 1f); //TEMPO M Q ANIM COMECA A VOLTAR PRO NORMAL!
+        Invoke("_Item_CheckMission", _searchToolUseTimer - 1f); //TEMPO M Q ANIM COMECA A VOLTAR PRO NORMAL!
       }
       else
       {
