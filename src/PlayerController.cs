@@ -362,15 +362,15 @@ public class PlayerController : MonoBehaviour
 
   public void _Rope_StopMoving()
   {
+    if (_ropes_movingThrough == true)
+      DebugManager.Log(debugTitle + " CORDAAAAAAAAAAAAAAAAAAA: Jogador parou de se mover em corda... " + Time.time);
+
     _ropes_movingThrough = false; //SETAR COMO FALSO, MAS NAO MUDAR VALORES PARA_MOVER (SUBIR ESPACO OU DESCER ESPACO)
 
     _ropes_posToMove = new Transform[6]; //LIMPA O ARRAY DE POSICOES
     _ropes_timerMoving = 0f;
     _ropes_moveToPoint = false;
     _ropes_nextPosToMove = 0;
-    
-    if (_ropes_movingThrough == true)
-      DebugManager.Log(debugTitle + " CORDAAAAAAAAAAAAAAAAAAA: Jogador parou de se mover em corda... " + Time.time);
   }
   
   #endregion
