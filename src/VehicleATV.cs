@@ -404,7 +404,7 @@ public class VehicleATV : VehicleBase
 
         if (!canMove || !engineON || InputManager.Instance._break && !_aiActivated)
         {
-            if (frontWheels[0].motorTorque > 0)
+            if (frontWheels[0].motorTorque != 0)
             {
                 for (int i = 0; i < frontWheels.Length; i++)
                 {

@@ -224,10 +224,16 @@ namespace Game.Tests
         [Fact]
         public void Atv_SpeedLimits_AndTooFastToStop()
         {
-            string[] input = Mission3.Take(9).Concat(new[] { "1070 axis Left Stick Y = -1", "1400 axis Left Stick Y = 0", "1400 hold Button0",
+            string[] input = Mission3.Take(9).Concat(new[] { "1070 axis Left Stick Y = -1", "1100 axis Left Stick Y = 0", "1100 hold Button0", "1200 release Button0",
+                "1200 axis Left Stick Y = -1", "1400 axis Left Stick Y = 0", "1400 hold Button0",
                 "1560 release Button0", "1570 axis Left Stick Y = 1", "1950 press Button3" }).ToArray();
             using (GameRun run = Play(3, input, 2000))
             {
+                // the brake, with the stick let go while reversing, brings the ATV to rest
+                run.Until(1180);
+                Vector3 braked = VehicleATV.Instance.transform.position;
+                run.Until(1190);
+                Assert.True(Vector3.Distance(braked, VehicleATV.Instance.transform.position) < 0.05f, "still reversing on the brake");
                 float fastest = 0f, reverse = 0f;
                 for (int frame = 1200; frame <= 2000; frame += 10)
                 {
