@@ -411,7 +411,7 @@ public class VehicleATV : VehicleBase
                     frontWheels[i].motorTorque = 0;
                 }
             }
-            currentSpeed = 0;
+            currentSpeed = canMove && engineON ? GetComponent<Rigidbody>().velocity.magnitude * 4 : 0;
         }
         else
         {
