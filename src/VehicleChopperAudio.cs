@@ -69,6 +69,7 @@ public class VehicleChopperAudio : MonoBehaviour
 
     public void _SoundON(bool value, bool firstStart= false)
     {
+        CancelInvoke("_StartEngineSound");
         if (!SoundManager.Instance._sfxAmbienceON)
         {
             engineAudio.Stop();

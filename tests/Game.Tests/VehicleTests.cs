@@ -298,6 +298,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Chopper_EngineLoopStaysOffWhenSwitchedOffDuringTheSpinUp()
+        {
+            // Continue on the menu while the rotor spins up ends the mission, which switches the engine off
+            using (GameRun run = Play(4, Mission4.Take(7).Append("1600 button Button_Continue"), 1700))
+            {
+                run.Until(1700);
+                Assert.False(VehicleChopper.Instance.engineON);
+                Assert.False(VehicleChopper.Instance.GetComponent<AudioSource>().isPlaying, "engine loop playing with the engine off");
+            }
+        }
+
+        [Fact]
         public void NpcCar_YieldsToASirenWithin25Metres()
         {
             using (GameRun run = Play(3, Mission3, 1100))
