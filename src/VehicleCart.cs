@@ -78,6 +78,7 @@ public class VehicleCart : MonoBehaviour
 
 	public void _DisconnectFromVehicle()
 	{
+		CancelInvoke("_ChangeMass");
 		jointToConnect.anchor = new Vector3(0f, 0f, -0.2f);
 		jointToConnect.connectedBody = null;
 		_stretcherIsConnected = false;
