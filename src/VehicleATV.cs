@@ -929,8 +929,8 @@ public class VehicleATV : VehicleBase
     public void _ActivateAI ()
     {
         DebugManager.Log(debugTitle + "AI ativado");
-        _EngineTurnOn();
         _aiActivated = true;
+        _EngineTurnOn();
         hasDriver = true;
         timeToInteractWithvehicle = 2;
         _LightsToogle(true);
