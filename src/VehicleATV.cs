@@ -626,6 +626,7 @@ public class VehicleATV : VehicleBase
     }
     public void _SirensSoundToogle(bool value)
     {
+        sirenSound = value;
         _CheckSiren_Sound_ForMission();
         if (value)
         {
@@ -644,7 +645,6 @@ public class VehicleATV : VehicleBase
         {
             vehicleSirenAudio.Stop();
         }
-        sirenSound = value;
     }
 
     public void _ConnectingCartToATV()
