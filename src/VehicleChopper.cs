@@ -681,7 +681,7 @@ public class VehicleChopper : VehicleBase
 
         vehicleAnim._SetEnginePowerRotation(windTimeOn);
 
-        if (timeToInteractWithvehicle > 0f)
+        if (timeToInteractWithvehicle > 0f && !_aiActivated)
         {
             timeToInteractWithvehicle -= Time.deltaTime;
             if (timeToInteractWithvehicle <= 0)

@@ -28,10 +28,10 @@ namespace Game.Tests
             "2950 press Button3", "2960 axis Left Stick Y = 1", "3360 axis Left Stick Y = 0", "3380 hold Button0", "3420 release Button0",
             "3440 press Button3", "3460 press Button1", "3650 press Button1",
             "5400 press Button1", "5480 axis Left Stick X = 1", "5480 axis Left Stick Y = 1", "5630 axis Left Stick X = 0", "5650 axis Left Stick Y = 0",
-            "6600 press Button1", "7900 axis Left Stick Y = 1", "7990 axis Left Stick Y = 0", "8100 axis Left Stick Y = -1", "8800 axis Left Stick Y = 0",
-            "9250 axis Left Stick Y = 1", "9270 axis Left Stick Y = 0", "9400 press Right Shoulder", "9405 press Right Shoulder", "9410 press Right Shoulder",
-            "9415 press Right Shoulder", "9420 press Right Shoulder", "9425 press Right Shoulder", "9440 press Button0",
-            "9850 axis Left Stick Y = 1", "10500 axis Left Stick Y = 0"
+            "6660 press Button1", "7960 axis Left Stick Y = 1", "8050 axis Left Stick Y = 0", "8160 axis Left Stick Y = -1", "8860 axis Left Stick Y = 0",
+            "9310 axis Left Stick Y = 1", "9330 axis Left Stick Y = 0", "9460 press Right Shoulder", "9465 press Right Shoulder", "9470 press Right Shoulder",
+            "9475 press Right Shoulder", "9480 press Right Shoulder", "9485 press Right Shoulder", "9500 press Button0",
+            "9910 axis Left Stick Y = 1", "10560 axis Left Stick Y = 0"
         };
 
         static readonly string[] Mission4 =
@@ -156,7 +156,7 @@ namespace Game.Tests
         [Fact]
         public void AiDriving_TrackedFollowsItsPath_CutSceneChopperFlies_ThenTheChopperAndTheRopesToTheCliffRescue()
         {
-            using (GameRun run = Play(3, Mission3, 10700))
+            using (GameRun run = Play(3, Mission3, 10800))
             {
                 run.Until(4500);
                 VehicleChopperCutScene chopper = VehicleChopperCutScene.Instance;
@@ -167,7 +167,7 @@ namespace Game.Tests
                     "cut-scene chopper = at (100, 25, 60)", "Get out of the tracked vehicle.");
                 Assert.True(Vector3.Distance(VehicleTracked.Instance.transform.position, GameObject.Find("waypoint_206").transform.position) < 6f);
                 // step 18 (the climber's call) lets the player go from the rope; after the item of step 20 he stays on the new rope
-                run.Until(10700);
+                run.Until(10800);
                 run.InOrder("chopper pilots = DriverKarl", "chopper rear doors = open", "Maria looks = casual", "Karl flies you to the cliff.",
                     "chopper rear doors = closed", "chopper pilots = DriverMaria DriverKarl", "Maria looks = casual, hidden", "hook 18 m down, the player on the hook",
                     "Unhook on the ledge", "player special trigger = on", "player rope = on the rope, going down to point 5", "Can you see him?",
