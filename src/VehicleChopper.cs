@@ -775,7 +775,7 @@ public class VehicleChopper : VehicleBase
 
         if (inputRotateY > 0)
         {
-            current_forceRotate += smoothForceSpeed * forceMultiplier * Time.deltaTime;
+            current_forceRotate += smoothForceSpeed * Time.deltaTime;
             if (current_forceRotate > forceRotate)
             {
                 current_forceRotate = forceRotate;
@@ -783,7 +783,7 @@ public class VehicleChopper : VehicleBase
         }
         else if (inputRotateY < 0)
         {
-            current_forceRotate -= smoothForceSpeed * forceMultiplier * Time.deltaTime;
+            current_forceRotate -= smoothForceSpeed * Time.deltaTime;
             if (current_forceRotate < -forceRotate)
             {
                 current_forceRotate = -forceRotate;
@@ -793,7 +793,7 @@ public class VehicleChopper : VehicleBase
         {
             if (current_forceRotate > 0)
             {
-                current_forceRotate -= smoothForceSpeed * forceMultiplier * Time.deltaTime;
+                current_forceRotate -= smoothForceSpeed * Time.deltaTime;
                 if (current_forceRotate < 0)
                 {
                     current_forceRotate = 0;
@@ -801,7 +801,7 @@ public class VehicleChopper : VehicleBase
             }
             else if (current_forceRotate < 0)
             {
-                current_forceRotate += smoothForceSpeed * forceMultiplier * Time.deltaTime;
+                current_forceRotate += smoothForceSpeed * Time.deltaTime;
                 if (current_forceRotate > 0)
                 {
                     current_forceRotate = 0;

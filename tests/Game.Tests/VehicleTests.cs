@@ -37,9 +37,9 @@ namespace Game.Tests
         static readonly string[] Mission4 =
         {
             "190 click @ButtonNew_1", "195 type Ann\\n", "200 click @ButtonStart_1", "800 axis Left Stick Y = 1", "890 axis Left Stick Y = 0", "1000 press Button1",
-            "1150 press Button3", "1300 axis Left Stick Y = 1",
-            "1780 axis Left Stick Y = 0", "1780 axis Right Stick Y = 1", "1790 axis Left Stick X = 1", "1820 axis Left Stick X = -1",
-            "1850 axis Left Stick X = 0", "1860 axis Right Stick X = 1", "1875 axis Right Stick X = 0", "1960 axis Right Stick Y = 0",
+            "1150 press Button3", "1300 axis Left Stick Y = 1", "1760 axis Left Stick X = 1",
+            "1780 axis Left Stick Y = 0", "1780 axis Right Stick Y = 1", "1795 axis Left Stick X = -1", "1860 axis Right Stick X = 1",
+            "1865 axis Left Stick X = 1", "1875 axis Right Stick X = 0", "1900 axis Left Stick X = 0", "1960 axis Right Stick Y = 0",
             "2200 press DPad-Down", "2400 press Button3", "2500 axis Left Stick Y = -1", "2800 axis Left Stick Y = 0",
             "2850 axis Left Stick Y = 1", "3150 axis Left Stick Y = 0", "3200 press Button3", "3400 press DPad-Down",
             "3500 axis Right Stick Y = 1", "3530 press Button3", "3640 axis Right Stick Y = 0", "3640 axis Left Stick Y = -1",
