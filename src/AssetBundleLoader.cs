@@ -68,10 +68,10 @@ public class AssetBundleLoader : MonoBehaviour
 
                 loadedScene = currentSceneName;
 
-                string filepath3 = Path.Combine(GetPlatformPath(), currentSceneName);
-                sceneBundle = AssetBundle.LoadFromFile(filepath3);
+                string filepath = Path.Combine(GetPlatformPath(), currentSceneName);
+                sceneBundle = AssetBundle.LoadFromFile(filepath);
 
-                if (DebugMode) { UnityEngine.Debug.Log("ASSET BUNDLE LOADED: " + filepath3); }
+                if (DebugMode) { UnityEngine.Debug.Log("ASSET BUNDLE LOADED: " + filepath); }
             }
             else
             {
