@@ -82,24 +82,24 @@ public class InputManager : MonoBehaviour {
 
 			
 			int normalCamMode = 1;
-			int vihlceCamMode = 3;
+			int maxCamMode = 3;
 			
 			if(CheatSystem.instance != null &&
 				CheatSystem.instance.GetMode() == CheatSystem.Modes.Debug){
-				vihlceCamMode = 3;
+				maxCamMode = 3;
 			}
 			else if(PlayerController.Instance != null){
 				if(
 					PlayerController.Instance._vehicleTypeDriving == _VehicleType.chopper &&
 					PlayerController.Instance._playerAction == _CharacterAction.vehicleDriving){
-					vihlceCamMode = 2;
+					maxCamMode = 2;
 				}
 			}
 			
 			if(_CamMode < normalCamMode){
-				_CamMode = vihlceCamMode;
+				_CamMode = maxCamMode;
 			}
-			if(_CamMode > vihlceCamMode){
+			if(_CamMode > maxCamMode){
 				_CamMode = normalCamMode;
 			}
 		}
