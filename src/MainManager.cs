@@ -185,7 +185,7 @@ public class MainManager : MonoBehaviour
 
     public void _FadeToBlack()
     {
-        GameObject _fadeIn = Instantiate(fadeInPrefab, transform.position, Quaternion.identity) as GameObject;
+        Instantiate(fadeInPrefab, transform.position, Quaternion.identity);
     }
 
     public void _FadeInThenOut()
