@@ -46,8 +46,7 @@ public class loadingtext : MonoBehaviour
             // 100%.
             if (LoadProcessOffset < LoadProcessOffsetLimit)
             {
-                float ds = Time.deltaTime * speed;
-                LoadProcessOffset += ds;
+                LoadProcessOffset += Time.deltaTime * speed;
             }
             else if (LoadProcessOffset > LoadProcessOffsetLimit)
             {
