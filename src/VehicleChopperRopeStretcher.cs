@@ -1,5 +1,4 @@
 using UnityEngine;
-using ElephantSDK;
 using UnityEngine.AI;
 
 public class VehicleChopperRopeStretcher : MonoBehaviour
