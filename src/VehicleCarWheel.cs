@@ -41,14 +41,14 @@ public class VehicleCarWheel : MonoBehaviour
 		for (int i = 0; i < wheelColliders.Length; i++)
 		{
 			RaycastHit hitInfo;
-			Vector3 vector = wheelColliders[i].transform.TransformPoint(wheelColliders[i].center);
-			if (Physics.Raycast(vector, -wheelColliders[i].transform.up, out hitInfo, wheelColliders[i].suspensionDistance + wheelColliders[i].radius))
+			Vector3 wheelCenter = wheelColliders[i].transform.TransformPoint(wheelColliders[i].center);
+			if (Physics.Raycast(wheelCenter, -wheelColliders[i].transform.up, out hitInfo, wheelColliders[i].suspensionDistance + wheelColliders[i].radius))
 			{
 				updatedPosition[i] = hitInfo.point + wheelColliders[i].transform.up * wheelColliders[i].radius;
 			}
 			else
 			{
-				updatedPosition[i] = vector - wheelColliders[i].transform.up * wheelColliders[i].suspensionDistance;
+				updatedPosition[i] = wheelCenter - wheelColliders[i].transform.up * wheelColliders[i].suspensionDistance;
 			}
 			wheelGraphics[i].position = updatedPosition[i];
 		}
@@ -58,18 +58,18 @@ public class VehicleCarWheel : MonoBehaviour
 	{
 		for (int i = 0; i < wheelColliders.Length; i++)
 		{
-			float num = myTurningWheel * extraTurn;
-			if (num > 60f)
+			float steerAngle = myTurningWheel * extraTurn;
+			if (steerAngle > 60f)
 			{
-				num = 60f;
+				steerAngle = 60f;
 			}
-			if (num < -60f)
+			if (steerAngle < -60f)
 			{
-				num = -60f;
+				steerAngle = -60f;
 			}
 			if (isFrontWheel[i])
 			{
-				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue[i], num, 0f);
+				updatedRotation[i] = wheelColliders[i].transform.rotation * Quaternion.Euler(rotationValue[i], steerAngle, 0f);
 			}
 			else
 			{
@@ -82,18 +82,18 @@ public class VehicleCarWheel : MonoBehaviour
 
 	private float SmoothRotation(float value)
 	{
-		float num = 300f;
+		float minSpinSpeed = 300f;
 		if (value < minRotation && value > 0f - minRotation)
 		{
 			value = 0f;
 		}
-		else if (value > minRotation && value < num)
+		else if (value > minRotation && value < minSpinSpeed)
 		{
-			value = num;
+			value = minSpinSpeed;
 		}
-		else if (value < 0f - minRotation && value > 0f - num)
+		else if (value < 0f - minRotation && value > 0f - minSpinSpeed)
 		{
-			value = 0f - num;
+			value = 0f - minSpinSpeed;
 		}
 		return value;
 	}
