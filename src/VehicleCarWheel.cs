@@ -83,7 +83,7 @@ public class VehicleCarWheel : MonoBehaviour
 	private float SmoothRotation(float value)
 	{
 		float minSpinSpeed = 300f;
-		if (value < minRotation && value > 0f - minRotation)
+		if (value < minRotation && value > -minRotation)
 		{
 			value = 0f;
 		}
@@ -91,9 +91,9 @@ public class VehicleCarWheel : MonoBehaviour
 		{
 			value = minSpinSpeed;
 		}
-		else if (value < 0f - minRotation && value > 0f - minSpinSpeed)
+		else if (value < -minRotation && value > -minSpinSpeed)
 		{
-			value = 0f - minSpinSpeed;
+			value = -minSpinSpeed;
 		}
 		return value;
 	}
