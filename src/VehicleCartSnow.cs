@@ -68,8 +68,8 @@ public class VehicleCartSnow : MonoBehaviour
 	public void _ConnectToSnowMobile(Transform setPos, Rigidbody vehicle)
 	{
 		jointToConnect.anchor = new Vector3(0f, 0f, 0f);
-		Vector3 vector = base.transform.TransformDirection(fixConnectPos);
-		base.transform.position = setPos.position + new Vector3(0f, 0.54f, 0f) + vector;
+		Vector3 connectOffset = base.transform.TransformDirection(fixConnectPos);
+		base.transform.position = setPos.position + new Vector3(0f, 0.54f, 0f) + connectOffset;
 		base.transform.rotation = setPos.rotation;
 		jointToConnect.connectedBody = vehicle;
 		_stretcherIsConnected = true;
