@@ -449,8 +449,8 @@ public class VehicleSnowMobile : VehicleBase {
                 // Any cannotMove or cannotUseSnowMobile entry in the mission's prohibited list
                 // blocks starting. With no mission, starting is always allowed.
                 if (MissionBehavior.Instance != null) {
-                    for (int passTrags = 0; passTrags < MissionBehavior.Instance._getProhibitedActions.Count; passTrags++) {
-                        if (MissionBehavior.Instance._getProhibitedActions[passTrags] == _PlayerProhibitedActions.cannotMove || MissionBehavior.Instance._getProhibitedActions[passTrags] == _PlayerProhibitedActions.cannotUseSnowMobile) {
+                    for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++) {
+                        if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotMove || MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseSnowMobile) {
                             canTurnOn = false;
                             break;
                         }
@@ -472,8 +472,8 @@ public class VehicleSnowMobile : VehicleBase {
                 // not prohibited.
                 bool canGetOut = true;
                 if (MissionBehavior.Instance != null) {
-                    for (int passTrags = 0; passTrags < MissionBehavior.Instance._getProhibitedActions.Count; passTrags++) {
-                        if (MissionBehavior.Instance._getProhibitedActions[passTrags] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
+                    for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++) {
+                        if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
                             canGetOut = false;
                             break;
                         }
@@ -506,8 +506,8 @@ public class VehicleSnowMobile : VehicleBase {
                 // The same cannotGetOutOfVehicle check also guards switching the engine off, so a
                 // mission that forbids leaving also keeps the engine running.
                 if (MissionBehavior.Instance != null) {
-                    for (int passTrags = 0; passTrags < MissionBehavior.Instance._getProhibitedActions.Count; passTrags++) {
-                        if (MissionBehavior.Instance._getProhibitedActions[passTrags] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
+                    for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++) {
+                        if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
                             canTurnOn = false;
                             break;
                         }
@@ -1233,8 +1233,8 @@ public class VehicleSnowMobile : VehicleBase {
                     // mission prohibits it.
                     bool canGetOut = true;
                     if (MissionBehavior.Instance != null) {
-                        for (int passTrags = 0; passTrags < MissionBehavior.Instance._getProhibitedActions.Count; passTrags++) {
-                            if (MissionBehavior.Instance._getProhibitedActions[passTrags] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
+                        for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++) {
+                            if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotGetOutOfVehicle) {
                                 canGetOut = false;
                                 break;
                             }
