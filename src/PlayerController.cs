@@ -1283,7 +1283,7 @@ public class PlayerController : MonoBehaviour
     DebugManager.Log(debugTitle + "Jogador vai olhar para " + teamMate + ", " + Time.time);
 
     Vector3 dirToLook = Vector3.zero;
-    if (teamMate == default(_TeamMateID))
+    if (teamMate == _TeamMateID.teamMate1_Maria)
       dirToLook = MissionBehavior.Instance.teamMatesInMission[0].transform.position - transform.position;
     else if (teamMate == _TeamMateID.teamMate2_Karl)
       dirToLook = MissionBehavior.Instance.teamMatesInMission[1].transform.position - transform.position;
