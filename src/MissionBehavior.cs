@@ -1547,7 +1547,7 @@ public class MissionBehavior : MonoBehaviour
         if (step._lockPlayerLook.Count > 0)
         {
             int nrItemToUse = (int)step._actionNeeded;
-            if (nrItemToUse >= 8 && nrItemToUse <= 20)
+            if (nrItemToUse >= (int)_MissionActions.useItem0 && nrItemToUse <= (int)_MissionActions.useItem12)
             {
                 DebugManager.Log(debugTitle + "TRAVANDO OLHAR DO JOGADOR PARA DETERMINADO LOCAL, nrItemToUse: " + nrItemToUse.ToString() + ", TIME " + Time.time);
                 CameraManager.Instance._FixedTarget_SetTarget(step._lockPlayerLook[0]._targetLook);
