@@ -1182,7 +1182,7 @@ public class MissionBehavior : MonoBehaviour
         // ===========================
         if (step._actionObject != null)
         {
-            GameObject tempGO = Instantiate(step._actionObject) as GameObject;
+            Instantiate(step._actionObject);
 
             if (step._actionNeeded == _MissionActions.goTo_simple && step._actionObject != null)
             { currentReachLocation = MissionMarker.Instance.transform; }
@@ -1196,7 +1196,7 @@ public class MissionBehavior : MonoBehaviour
         if (step._camMissionCutScene != null)
         {
             DebugManager.Log(debugTitle + "Criando movimento da camera de cutscene (MissionCamCutScene) TIME " + Time.time);
-            GameObject temp = (GameObject)Instantiate(step._camMissionCutScene, Vector3.zero, Quaternion.identity);
+            Instantiate(step._camMissionCutScene, Vector3.zero, Quaternion.identity);
         }
 
         // ===================================================================================================================
@@ -1209,7 +1209,7 @@ public class MissionBehavior : MonoBehaviour
         for (int i = 0; i < step._jokersObjsToCreate.Count; i++)
         {
             DebugManager.Log(debugTitle + "Objeto coringa criado TIME " + Time.time);
-            GameObject temp = (GameObject)Instantiate(step._jokersObjsToCreate[i], Vector3.zero, Quaternion.identity);
+            Instantiate(step._jokersObjsToCreate[i], Vector3.zero, Quaternion.identity);
         }
 
 
