@@ -182,11 +182,9 @@ public class MissionBehavior : MonoBehaviour
             XmlNodeList nodeList = node.SelectNodes("list/text");
 
             // percorre o node snd e pega o texts para criar a lista
-            int i = 0;
             foreach (XmlNode textNodes in nodeList)
             {
                 textsList.Add(textNodes.InnerText);
-                i++;
             }
         }
     }
