@@ -1783,7 +1783,7 @@ public class MissionBehavior : MonoBehaviour
         if (currentReachLocation != null)
         {
             // Distancia do player no momento de completar a acao, esta offset:up precisa estar alinhado com o FreezeWalk do player
-            float offsetZ = 0.2f;
+            float offsetUp = 0.2f;
 
             MissionStep missionStep = missionSteps[_currentStep];
 
@@ -1793,7 +1793,7 @@ public class MissionBehavior : MonoBehaviour
             {
                 // Magnetic object, player is put in exact position of target
                 DebugManager.Log(debugTitle + "Chegou no destino marcado (A PE) TIME " + Time.time);
-                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetZ, markerScript.transform.position.z);
+                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetUp, markerScript.transform.position.z);
                 PlayerController.Instance._FreezeCharacterForSeconds(2.0f);
                 currentReachLocation = null;
                 markerScript._ToogleMarker(false);
@@ -1824,7 +1824,7 @@ public class MissionBehavior : MonoBehaviour
                 // Magnetic object, player is put in exact position of target
                 DebugManager.Log(debugTitle + "Chegou no destino marcado pelo MissionRePosMarker (PARA USAR ITEM, DEVE INCREMENTAR OS IFS DEPOIS) TIME " + Time.time);
 
-                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetZ, markerScript.transform.position.z);
+                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetUp, markerScript.transform.position.z);
                 PlayerController.Instance._FreezeCharacterForSeconds(2.0f);
                 currentReachLocation = null;
                 markerScript._ToogleMarker(false);
@@ -1839,7 +1839,7 @@ public class MissionBehavior : MonoBehaviour
                 // Magnetic object, player is put in exact position of target
                 DebugManager.Log(debugTitle + "Chegou no destino marcado pelo MissionRePosMarker (COLOCAR NO STRETCHER, SEJA ATV, SNOWMOBILE OU TEAMMATE STRETCHER) TIME " + Time.time);
 
-                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetZ, markerScript.transform.position.z);
+                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetUp, markerScript.transform.position.z);
                 PlayerController.Instance._FreezeCharacterForSeconds(2.0f);
                 currentReachLocation = null;
                 markerScript._ToogleMarker(false);
@@ -1926,7 +1926,7 @@ public class MissionBehavior : MonoBehaviour
 
                 currentReachLocation = null;
                 markerScript._ToogleMarker(false);
-                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetZ, markerScript.transform.position.z);
+                PlayerController.Instance.transform.position = new Vector3(markerScript.transform.position.x, PlayerController.Instance.transform.position.y + offsetUp, markerScript.transform.position.z);
                 PlayerController.Instance._SetMovement(false);
             }
         }
