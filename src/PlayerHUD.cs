@@ -115,15 +115,15 @@ public class PlayerHUD : MonoBehaviour
 	
 	void TextReplacer( ref string textmessage ) 
 	{
-	  	int i = (int)SaveManagerPro.Manager.Load( "ClearedLevel", 1 ) + 1;
+	  	int missionId = (int)SaveManagerPro.Manager.Load( "ClearedLevel", 1 ) + 1;
 	  	if ( CheatSystem.instance != null )
 		{
 			if ( CheatSystem.instance.GetMissionMode() == CheatSystem.MissionMode.Debug )
 			{
-				i = CheatSystem.instance.GetMissionID();
+				missionId = CheatSystem.instance.GetMissionID();
 			}
 		}
-		if ( i == 21 )
+		if ( missionId == 21 )
 		{
 			return;
 		}
@@ -171,15 +171,15 @@ public class PlayerHUD : MonoBehaviour
 		}
 		_text.text = pausedMsg;
 				
-		int mi = (int)SaveManagerPro.Manager.Load( "ClearedLevel", 1 ) + 1;
+		int missionId = (int)SaveManagerPro.Manager.Load( "ClearedLevel", 1 ) + 1;
 	  	if ( CheatSystem.instance != null )
 		{
 			if ( CheatSystem.instance.GetMissionMode() == CheatSystem.MissionMode.Debug )
 			{
-				mi = CheatSystem.instance.GetMissionID();
+				missionId = CheatSystem.instance.GetMissionID();
 			}
 		}		
-		if ( MissionBehavior.Instance != null && InputManager.player.GetButtonUp( "Button0" ) || mi == 21 && InputManager.player.GetButtonUp( "Button0" ) )
+		if ( MissionBehavior.Instance != null && InputManager.player.GetButtonUp( "Button0" ) || missionId == 21 && InputManager.player.GetButtonUp( "Button0" ) )
 		{
 			if ( MissionBehavior.Instance != null )
 			{
