@@ -331,9 +331,8 @@ public class PlayerHUD : MonoBehaviour
 	public void _SetMissionTexture( List<Texture2D> tex )
 	{
 		DebugManager.Log( debugTitle + "SETANDO HINT SYMBOLS PELA PRIMEIRA VEZ... " + Time.time );
-		List<Texture2D> myList = tex;		 		
 		List<Sprite> mySprites = new List<Sprite>(  );
-		for ( int i = 0;i < myList.Count;i ++ )
+		for ( int i = 0;i < tex.Count;i ++ )
 		{			
 			Texture2D texture = tex[ i ];
 			Sprite sprite;
