@@ -1985,20 +1985,20 @@ public class PlayerController : MonoBehaviour
                 else if (vehicleInteraction._vehicleType == _VehicleType.atvCart)
                 {
                   //BLOQUEAR CASO JOGADOR PUDESSE ACESSAR QUAD CART ENTAO
-                  bool can2Tracked = true;
+                  bool can2Cart = true;
                   if (MissionBehavior.Instance != null)
                   {
                     for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                     {
                       if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_ATV)
                       {
-                        can2Tracked = false;
+                        can2Cart = false;
                         break;
                       }
                     }
                   }
 
-                  if (can2Tracked)
+                  if (can2Cart)
                   {
                     DebugManager.Log(debugTitle + "Entrando em ATV Stretcher CART");
 
@@ -2014,20 +2014,20 @@ public class PlayerController : MonoBehaviour
                 else if (vehicleInteraction._vehicleType == _VehicleType.snowMobileCart)
                 {
                   //BLOQUEAR CASO JOGADOR PUDESSE ACESSAR QUAD CART ENTAO
-                  bool can2Tracked = true;
+                  bool can2Cart = true;
                   if (MissionBehavior.Instance != null)
                   {
                     for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                     {
                       if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_SnowMobile)
                       {
-                        can2Tracked = false;
+                        can2Cart = false;
                         break;
                       }
                     }
                   }
 
-                  if (can2Tracked)
+                  if (can2Cart)
                   {
                     DebugManager.Log(debugTitle + "Entrando em SnowMobile Stretcher CART");
 
