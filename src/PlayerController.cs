@@ -1750,12 +1750,15 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance + 1f)
             {
               bool canInteract = true;
-              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              if (MissionBehavior.Instance != null)
               {
-                if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseTracked)
+                for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                 {
-                  canInteract = false;
-                  break;
+                  if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseTracked)
+                  {
+                    canInteract = false;
+                    break;
+                  }
                 }
               }
 
@@ -1771,12 +1774,15 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance + 1f)
             {
               bool canInteract = true;
-              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              if (MissionBehavior.Instance != null)
               {
-                if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseChopper)
+                for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                 {
-                  canInteract = false;
-                  break;
+                  if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseChopper)
+                  {
+                    canInteract = false;
+                    break;
+                  }
                 }
               }
 
@@ -1792,12 +1798,15 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance)
             {
               bool canInteract = true;
-              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              if (MissionBehavior.Instance != null)
               {
-                if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_ATV)
+                for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                 {
-                  canInteract = false;
-                  break;
+                  if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_ATV)
+                  {
+                    canInteract = false;
+                    break;
+                  }
                 }
               }
 
@@ -1813,12 +1822,15 @@ public class PlayerController : MonoBehaviour
             if (tempDist <= distance)
             {
               bool canInteract = true;
-              for (int i = 0; MissionBehavior.Instance != null && i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
+              if (MissionBehavior.Instance != null)
               {
-                if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_SnowMobile)
+                for (int i = 0; i < MissionBehavior.Instance._getProhibitedActions.Count; i++)
                 {
-                  canInteract = false;
-                  break;
+                  if (MissionBehavior.Instance._getProhibitedActions[i] == _PlayerProhibitedActions.cannotUseStretcher_SnowMobile)
+                  {
+                    canInteract = false;
+                    break;
+                  }
                 }
               }
 
