@@ -422,6 +422,7 @@ namespace Host
             {
                 MissionBehavior mission = Mission("MissionRandom" + i, "MissionRandom", new Vector3(-40f, 0f, -40f), new Vector3(-100f, 0f, -50f));
                 mission._isRANDOM = true;
+                Kit.Set(mission, "playerStartEquipped", true);
                 mission.missionSteps = new List<MissionStep>
                 {
                     Step("walk to the call point", _MissionActions.goTo_simple, 0, Point("MarkerCall", mission.transform, -40f, 0f, -36f)),

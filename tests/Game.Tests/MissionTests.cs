@@ -130,6 +130,7 @@ namespace Game.Tests
                     "1300 axis Left Stick Y = 1", "2050 axis Left Stick Y = 0").Until(2100);
                 MissionBehavior mission = MissionBehavior.Instance;
                 Assert.True(mission._isRANDOM && run.Saw("MissionText = " + mission._textsList[1]));
+                Assert.True(CharacterManager.Instance._isCharacterGearEquipped);
                 // On foot at the marker: the step stays and the message names the vehicle the step needs
                 Assert.Equal(1, mission._currentStep);
                 Text message = (Text)Kit.Get(ShowGuiMsg.Instance, "msgText");
